@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Chimp.Core
+{
+	/// <summary>
+	/// Wraps one background thread. Every job registers itself in Running when it is constructed.
+	/// </summary>
+	public class ChimpJob
+	{
+		
+		public ChimpJob()
+		{
+			JobDone = false;
+			T = null;
+			P = ThreadPriority.Normal;
+			Running.Add(this);
+			M = new Mutex();
+		}
+		public Thread T
+		{get;set;}
+		public ThreadPriority P
+		{get;set;}
+		public bool JobDone
+		{get;set;}
+		public Mutex M
+		{get;set;}
+		public bool Locked
+		{get;set;}
+		public static List<ChimpJob> Running = new List<ChimpJob>();
+		
+		public static Thread T_JobSystem;
+		public static Mutex M_JobSystem;
+		
+		public static void InitJobSystem()
+		{
+			M_JobSystem = new Mutex();
+			// The monitor thread is created here but never started.
+			T_JobSystem = new Thread(THREAD_JobSystem);
+		}
+		public static void THREAD_JobSystem()
+		{
+			while(true)
+			{	
+			M_JobSystem.WaitOne();
+			foreach(ChimpJob j in Running)
+			{
+				if(!j.T.IsAlive)
+				{
+					j.JobDone = true;
+					// Removing from the list breaks the foreach, so only one finished job is taken
+					// out per pass.
+					Running.Remove(j);
+					break;
+				}
+				
+			}
+			M_JobSystem.ReleaseMutex();
+			Thread.Sleep(8);
+			}
+		}
+		
+		public void Lock()
+		{
+			Locked = true;
+			M.WaitOne();
+		}
+		public void Release()
+		{
+			// Must be called from the same thread that called Lock, because a Mutex has thread
+			// affinity.
+			M.ReleaseMutex();
+			Locked = false;
+		}
+		public void BeginJob()
+		{
+			T = new Thread(this.PerformJob);
+			T.Priority = P;
+			// A background thread does not keep the process alive.
+			T.IsBackground = true;
+			
+			T.Start();
+		}
+		public virtual void PerformJob()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using Chimp.Core;
+using ChimpEngine;
+using Chimp.Core.Player;
+using OpenTK;
+using OpenTK.Graphics.OpenGL;
+using OpenTK.Input;
+using Chimp.Core.Actors;
+using OpenTK.Graphics;
+
+namespace Chimp.Core
+{
+    class Program
+    {
+
+        public static VelnoRoer Designer;
+
+        static void Main(string[] args)
+        {
+
+
+           // The joint file is loaded, produced and then played.
+           JointApp M = new JointApp("Joints/GalaxyEditor.joint");
+            M.Produce();
+            M.Play( ); 
+            Environment.Exit(-1); 
+            Designer = new VelnoRoer();
+
+            Designer.Run();               
+
+        }
+    }
+}
