@@ -781,7 +781,7 @@ namespace Chimp.Core
 		/// Sums every object's level for the ID, scaled linearly by distance and clamped at zero at
 		/// the range edge; e.g. level 2, range 10, distance 4 gives 2 × (1 − 0.4) = 1.2.
 		/// </summary>
-		public float GetLevelAt(Vector2 pos, string id, int layerid)
+		public float GetLevelAt(Vector2 pos, string id)
 		{
 			float ret = 0.0f;
 			foreach (ChimpBase b in this.ObjectList)

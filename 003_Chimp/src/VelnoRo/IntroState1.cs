@@ -4,23 +4,9 @@ using System.Collections.Generic;
 using OpenTK;
 
 using Chimp.Core;
-using Chimp.Core.User;
-using Chimp.Lib;
 using Chimp.Core.Actors;
-using Chimp.Core.Particle;
-using Chimp.Core.Maps;
 using Chimp.Core.Physics;
-using Chimp.Core.Construct;
-using Chimp.Core.Settings;
-using Chimp.MirrorMundi.Core;
 using Chimp.Core.PostFX;
-using Chimp.Core.Galaxies;
-using Chimp.Core.Vehicles;
-using Chimp.Core.Galaxies.StarColors;
-using Chimp.Core.Network;
-using Chimp.Core.UI;
-using Chimp.Core.Vehicles.Presets;
-using Chimp.Core.Scripts;
 
 namespace VelnoRo
 {

@@ -1,22 +1,11 @@
 using System;
 using Chimp.Core;
 using Chimp.Core.Actors;
-using Chimp.Core.NPCS;
-using Chimp.Core.Particle;
 using Chimp.Core.PostFX;
-using Chimp.Core.Scripts;
-using Chimp.MirrorMundi.Core;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Input;
-using Chimp.Core.UI;
-using Chimp.Lib;
 using Chimp.Core.Physics;
-using Chimp.Core.User;
-using Chimp.Core.Network;
-using Chimp.Core.Galaxies;
-using Chimp.Core.Vehicles;
-using Chimp.Core.Construct;
 
 namespace VelnoRo
 {

@@ -1,5 +1,4 @@
 using System;
-using UraniumEngine;
 using System.Threading;
 
 namespace Chimp.Core

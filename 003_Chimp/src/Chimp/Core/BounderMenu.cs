@@ -5,7 +5,6 @@ using OpenTK.Graphics.OpenGL;
 using OpenTK.Graphics.ES11;
 using OpenTK.Input;
 using System.Runtime.Serialization.Formatters.Binary;
-using UraniumEngine;
 using Chimp.Core.Actors;
 using Chimp.Core.PostFX;
 
@@ -45,7 +44,7 @@ namespace Chimp.Core
             Music = Song1Source;
             #endregion
 
-            BG = new ChimpScene(UraniumEngine.BlendState.AlphaBlend);
+            BG = new ChimpScene(4);
 
             #region SUNSET SCENE
             
@@ -77,7 +76,7 @@ namespace Chimp.Core
             Bloom = BG.PostFXList[0] as PostFX_CinematicBloom;
 
             UIFrame Header = new UIFrame(300, 150, 200, 100, "Testing!");
-            UILabel ElbeRa = new UILabel(400, 100, "(c)ElbeRa 2011");
+            UILabel ElbeRa = new UILabel(400, 100, "(c)ElbeRa 2011", null);
 
             BG.AddObj(Header);
             BG.AddObj(ElbeRa);

@@ -1,8 +1,6 @@
 using Chimp.Core.Physics;
 using OpenTK;
-using ChimpEngine;
 using Chimp.Core.Actors;
-using Chimp.Core.Player;
 
 namespace Chimp.Core
 {

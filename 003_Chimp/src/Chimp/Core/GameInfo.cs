@@ -81,7 +81,7 @@ namespace Chimp.Core
                     break;
             }
 
-            Space = new ChimpScene(UraniumEngine.BlendState.AlphaBlend);
+            Space = new ChimpScene(4);
 
             Space.AddObj(Player);
             // LayerID is set after AddObj. SunSpr below uses the same order.

@@ -2,10 +2,8 @@ using System;
 using Chimp.Core.Actors;
 using OpenTK;
 using Chimp.Core.Physics;
-using ChimpEngine;
 using System.Drawing;
 using Chimp.Core.PostFX;
-using Chimp.Core.Player;
 
 namespace Chimp.Core
 {

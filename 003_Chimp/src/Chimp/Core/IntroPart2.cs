@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Chimp.Core.Actors;
-using UraniumEngine;
 
 namespace Chimp.Core
 {    

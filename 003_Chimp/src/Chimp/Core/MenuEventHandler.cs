@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using OpenTK.Input;
-using UraniumEngine;
 
 namespace Chimp.Core
 {

@@ -1,5 +1,4 @@
 using Chimp.Core.Actors;
-using UraniumEngine;
 
 namespace Chimp.Core
 {    

@@ -1,7 +1,5 @@
 using System;
 using Chimp.Core;
-using ChimpEngine;
-using Chimp.Core.Player;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Input;

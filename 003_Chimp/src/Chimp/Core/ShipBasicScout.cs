@@ -1,4 +1,3 @@
-using UraniumEngine;
 
 namespace Chimp.Core
 {

@@ -5,7 +5,6 @@ using OpenTK.Graphics.OpenGL;
 using OpenTK.Graphics.ES11;
 using OpenTK.Input;
 using System.Runtime.Serialization.Formatters.Binary;
-using UraniumEngine;
 using Chimp.Core.Actors;
 using Chimp.Core.PostFX;
 

@@ -2,7 +2,6 @@ using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Input;
-using ChimpEngine;
 namespace Chimp.Core
 {
     public enum ShipType

@@ -1,0 +1,50 @@
+#!/usr/bin/env bash
+# Builds and runs the project under Mono.
+#   ./run.sh test          install what a new machine lacks, build the three parts, run the tests under Xvfb
+#   ./run.sh game          start the game (Chimp.Core.Program), on $DISPLAY or else under Xvfb
+set -euo pipefail
+cd "$(dirname "$0")"
+top=$PWD
+
+install() {
+    local need=()
+    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri; do
+        dpkg -s "$p" >/dev/null 2>&1 || need+=("$p")
+    done
+    if [ ${#need[@]} -gt 0 ]; then
+        local sudo=""
+        [ "$(id -u)" = 0 ] || sudo=sudo
+        $sudo apt-get update -q
+        DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q --no-install-recommends "${need[@]}"
+    fi
+}
+
+build() {
+    dotnet build "$top/$1" -v q -nologo
+}
+
+# Runs a command on $DISPLAY, or under a new Xvfb screen when there is none.
+display() {
+    if [ -n "${DISPLAY:-}" ]; then "$@"; else xvfb-run -a -s "-screen 0 1280x1024x24" "$@"; fi
+}
+
+case "${1:-}" in
+    test)
+        install
+        build tests/Tests.csproj
+        packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
+        cd "$top/tests/bin/Debug"
+        unset DISPLAY
+        display mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Tests.dll -parallel none
+        ;;
+    game)
+        install
+        build 003_Chimp/Chimp.csproj
+        cd "$top/003_Chimp/bin/Debug"
+        display mono Chimp.exe
+        ;;
+    *)
+        sed -n '2,5p' "$0"
+        exit 2
+        ;;
+esac
