@@ -28,7 +28,7 @@ namespace Chimp.Core
 		static string DelayState = "";
 		public static Dictionary<string, ChimpState> States = new Dictionary<string, ChimpState>();
 
-		public List<ChimpScreenFilter> Filters { get; set; }
+		public List<ChimpScreenFilter> Filters { get; set; } = new List<ChimpScreenFilter>();
 
 		public static float W = 0;
 		public static float H = 0;
@@ -192,7 +192,7 @@ namespace Chimp.Core
 			initonce = true;
 			GL.ClearColor(System.Drawing.Color.Black);
 			GL.Enable(EnableCap.DepthTest);
-			DoInit();
+			DoGL();
 		}
 
 		#region Filters
@@ -209,7 +209,10 @@ namespace Chimp.Core
 			DoInit();
 		}
 
-		public static void DoInit()
+		/// <summary>
+		/// Runs once when the window loads; a program overrides it to register and push its states.
+		/// </summary>
+		public virtual void DoInit()
 		{
 			DoGL();
 		}
@@ -288,7 +291,6 @@ namespace Chimp.Core
 			GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
 
 
-			// Filters must be set before the first frame; the constructor never creates the list.
 			if (Filters.Count > 0)
 			{
 				DoPreRender();

@@ -705,6 +705,7 @@ namespace Chimp.Core
 		/// <param name="obj">Object to add to the scene</param>
 		public void AddObj(ChimpBase obj)
 		{
+			this.ObjectLock.WaitOne();
 			this.ObjectList.Add(obj);
 			// A null ID becomes the empty string so it can be used as a dictionary key.
 			if (obj.ID == null)
@@ -720,6 +721,7 @@ namespace Chimp.Core
 			}
 
 			this.ObjectMap.Add(obj.ID, obj);
+			this.ObjectLock.ReleaseMutex();
 
 			obj.Scene = this;
 		}

@@ -18,8 +18,35 @@ namespace Chimp.Core
 		static MouseDevice Mouse;
 		static bool initdone;
 		
+		/// <summary>
+		/// Hooks the running window's keys and mouse once. The IDE viewport has no ChimpApp and feeds
+		/// ChimpUI itself.
+		/// </summary>
 		public static void Init()
 		{
+			if (initdone || ChimpApp.Cur == null)
+				return;
+			ChimpApp.Cur.KeyDown += Keyboard_KeyDown;
+			ChimpApp.Cur.KeyUp += Keyboard_KeyUp;
+			ChimpApp.Cur.MouseDown += ButtonDown;
+			ChimpApp.Cur.MouseUp += Mouse_ButtonUp;
+			ChimpApp.Cur.MouseMove += Mouse_Move;
+			initdone = true;
+		}
+		static void Mouse_Move(object sender, MouseMoveEventArgs e)
+		{
+			mXI = e.X - mMX;
+			mYI = e.Y - mMY;
+			mMX = e.X;
+			mMY = e.Y;
+			ToUI();
+		}
+		/// <summary>
+		/// The UI reads the left, right and middle buttons as BUT[0], BUT[1] and BUT[2].
+		/// </summary>
+		static void ToUI()
+		{
+			ChimpUI.SetInput(mMX, mMY, IsMouseDown(MouseButton.Left), IsMouseDown(MouseButton.Right), IsMouseDown(MouseButton.Middle));
 		}
 		/// <summary>
 		/// Remove-then-add is needed because Dictionary.Add throws on a duplicate key.
@@ -42,12 +69,14 @@ namespace Chimp.Core
 			// here.
 			Buttons.Remove(e.Button);
 			Buttons.Add(e.Button, false);
+			ToUI();
 		}
 		public static void ButtonDown(object obj, MouseButtonEventArgs evt)
 		{
 			if (Buttons.ContainsKey(evt.Button))
 				Buttons.Remove(evt.Button);
 			Buttons.Add(evt.Button, true);
+			ToUI();
 		}
 		public static void ButtonUp(object obj, MouseButtonEventArgs evt)
 		{ 

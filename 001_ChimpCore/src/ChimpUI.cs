@@ -31,6 +31,7 @@ namespace Chimp.Core
 			if(initonce) return;
 			ChimpI.Init();
 			UpdateThread = new Thread(THREAD_UpdateUI);
+			UpdateThread.IsBackground = true;
 			UpdateThread.Start();
 			initonce = true;
 		}
