@@ -114,7 +114,7 @@ namespace Chimp.Core
 
             #region MAIN MENU
             ChimpUI.Handler = new MenuEventHandler();
-            UIFrame UIF = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "");
+            UIFrame UIF = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "", null);
             UIF.NoRender = true;
             // SetRoot replaces the UI, so MenuF has to be created after this.
             ChimpUI.SetRoot(UIF);

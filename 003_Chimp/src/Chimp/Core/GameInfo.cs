@@ -64,7 +64,7 @@ namespace Chimp.Core
 
             //UI IS LOADED UP, THEN THE GAME CONTENT IS LOADED! 
             //THIS IS THE ONLY PLACE WE 'HARD LOAD' OBJECTS.
-            ChimpUI.UIRoot = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "-1");
+            ChimpUI.UIRoot = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "-1", null);
             ChimpUI.UIRoot.NoRender = true;
             Sun = new ChimpLight();
             Sun.Color = new OpenTK.Vector3(0.8f, 0.4f, 0.1f);

@@ -13,7 +13,7 @@ namespace Chimp.Core
             base.OnStart();
 
             //Default UI.
-            ChimpUI.SetRoot(new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "Drag to tweak entire ui position"));
+            ChimpUI.SetRoot(new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "Drag to tweak entire ui position", null));
             ChimpUI.UIRoot.NoRender = true;
 
             //handling basic game set up, as if we only had one mode.

@@ -109,9 +109,7 @@ namespace Chimp.Core
                         var sf = ln.Split('-');
                         if (sf.Length > 1)
                         {
-                            // The names are always written to this root object, even when cn is a
-                            // child node.
-                            ParseNames(sf[1]);
+                            cn.ParseNames(sf[1]);
                         }
                     }
                     else

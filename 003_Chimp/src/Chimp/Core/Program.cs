@@ -21,7 +21,6 @@ namespace Chimp.Core
            JointApp M = new JointApp("Joints/GalaxyEditor.joint");
             M.Produce();
             M.Play( ); 
-            Environment.Exit(-1); 
             Designer = new VelnoRoer();
 
             Designer.Run();               

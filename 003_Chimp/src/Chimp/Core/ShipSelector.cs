@@ -24,7 +24,7 @@ namespace Chimp.Core
 
         public override void OnStart()
         {
-            UIFrame ChimpRoot = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "Ship Selection");
+            UIFrame ChimpRoot = new UIFrame(0, 0, ChimpApp.W, ChimpApp.H, "Ship Selection", null);
             ChimpRoot.NoRender = true;
             ChimpUI.SetRoot(ChimpRoot);
 

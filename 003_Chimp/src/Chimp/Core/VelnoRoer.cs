@@ -33,7 +33,7 @@ namespace Chimp.Core
 
         //this handels any specific init stuff
         //This handles all loading of states!! Loaded in order registered!!
-        public void DoInit()
+        public override void DoInit()
         {
 
             // UI, drawing and audio are set up before any state is registered or pushed.
