@@ -35,7 +35,7 @@ case "${1:-}" in
         packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
         cd "$top/tests/bin/Debug"
         unset DISPLAY
-        display mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Tests.dll -parallel none
+        display mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Tests.dll -parallel none -noappdomain
         ;;
     game)
         install
