@@ -12,11 +12,13 @@ namespace Chimp.Core
 		{	
 			this.Pos = pos;
 			this.Size = size;
+			// The UI thread may walk the parent's children at any time, so this widget has its own
+			// list before it joins them.
+			Widgets = new List<ChimpWidget>();
 			if(p != null)
 			{
 				this.Parent = p;
-				// The widget is added to both the parent's Widgets and Nodes. Widgets is assigned
-				// below this line, so the parent must already have its own list.
+				// The widget is added to both the parent's Widgets and Nodes.
 				p.Widgets.Add(this);
 				p.Nodes.Add(this);
 			}
@@ -25,8 +27,6 @@ namespace Chimp.Core
 			this.Color = Color4.Black;
 			TargetAlpha = 0.6f;
 			TargetColor = new Color4(0.35f,0.35f,0.35f,0.35f);
-			
-			Widgets = new List<ChimpWidget>();
 		}
 		public ChimpWidget Parent
 		{get;set;}
@@ -172,11 +172,12 @@ namespace Chimp.Core
 		bool[] TmpBut = new bool[255];
 		/// <summary>
 		/// Children are checked before the parent. The first child that returns true stops the
-		/// walk, so the deepest hit gets the input.
+		/// walk, so the deepest hit gets the input. Like UpdateWidget, it walks a copy, as the game
+		/// adds and removes widgets while the UI thread runs.
 		/// </summary>
 		public bool UIUpdate()
 		{
-			foreach(ChimpWidget w2 in Widgets)
+			foreach(ChimpWidget w2 in Widgets.ToArray())
 			{
 				if(w2.UIUpdate())
 					return true;
