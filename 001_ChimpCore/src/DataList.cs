@@ -36,7 +36,7 @@ namespace Chimp.Core
         public override void WriteOutput()
         {
             Console.WriteLine("Writing DataL2ist...");
-            String qm = "";
+            String qm = "", qe = "";
             String tt = V.CurType;
             switch (tt)
             {
@@ -44,6 +44,7 @@ namespace Chimp.Core
                     // String items are wrapped as verbatim literals, @"...". A token containing a
                     // quote would break the generated line.
                     qm = "@\"";
+                    qe = "\"";
                     break;
             }
             // Clearing first makes the output replace the list contents instead of appending to
@@ -51,7 +52,7 @@ namespace Chimp.Core
             _cw.WriteLine( V.Name + ".Clear();");
             foreach (String a in Data)
             {
-                _cw.WriteLine(V.Name + ".Add(" + qm + a + qm + ");");
+                _cw.WriteLine(V.Name + ".Add(" + qm + a + qe + ");");
             }
         }
     }

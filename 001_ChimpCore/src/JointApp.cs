@@ -123,9 +123,8 @@ namespace Chimp.Core
             l("using OpenTK;");
             l("using OpenTK.Graphics.OpenGL;");
 
-            // Namespace is AppName, which is the last State name parsed; Play looks up its types
-            // as AutoState.Name + ".", so the two only agree when those names match.
-            _cw.WriteLine(@"namespace " + AppName+"\n{");
+            // The namespace is the Auto state's name, under which Play looks up its types.
+            _cw.WriteLine(@"namespace " + AutoState.Name+"\n{");
         }
         public void WriteCSharpFooter()
         {
@@ -154,8 +153,8 @@ namespace Chimp.Core
                                         brk = true;
                                         break;
                                     case ".":
-                                        // A dotted import such as A.B becomes the path A\B.
-                                        imp += "\\";
+                                        // A dotted import such as A.B becomes the path A/B.
+                                        imp += Path.DirectorySeparatorChar;
                                         break;
                                     default:
                                         imp += en;
@@ -178,7 +177,7 @@ namespace Chimp.Core
 
 
 
-                            Console.WriteLine("Imported:" + imp.Replace("\\","."));
+                            Console.WriteLine("Imported:" + imp.Replace(Path.DirectorySeparatorChar, '.'));
                             Console.WriteLine("ImportedCode:\n" + cod);
                             
                         }

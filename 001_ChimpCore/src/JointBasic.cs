@@ -41,7 +41,7 @@ namespace Chimp.Core
 		}
 		/// <summary>
 		/// Looks ahead to the first keyword that fixes the statement kind, then rewinds _i so the
-		/// statement parser sees every token. Eof gives "End".
+		/// statement parser sees every token. Eof gives "End"; Else and ElseIf end a block.
 		/// </summary>
 		public string SmartTok()
 		{
@@ -83,6 +83,8 @@ namespace Chimp.Core
 						_i = i;
 						return "DebugMessage";
 					case "End":
+					case "Else":
+					case "ElseIf":
 						_i = i;
 						return t;
 					case "UseUI":
@@ -411,10 +413,12 @@ namespace Chimp.Core
 							Console.WriteLine("Can not ElseIf after a Else construct");
 							return;
 						}
+						GetTok();
 						ElseIf = new IF(this);
 						return;
 
 					case "Else":
+						GetTok();
 						ElseCode = new JointBasic(this);
 						return;
 

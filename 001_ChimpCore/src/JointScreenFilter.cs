@@ -427,7 +427,8 @@ namespace Chimp.Core
                     {
                         GetTok();
                     }
-
+                    // The read took all its tokens, so the token after it is left for the next pass.
+                    continue;
                 }
                 else
                 {
@@ -435,8 +436,7 @@ namespace Chimp.Core
                     // in lower case.
                     ex += PeekTok().ToLower();
                 }
-                // Every branch consumes one token here, whether it is the texture name's trailing
-                // ")" or an ordinary token.
+                // Every other branch consumes its one token here.
                 if (GetTok() == ")")
                 {
                     d--;

@@ -30,8 +30,7 @@ namespace Chimp.Core
 			string path;
 			foreach(string path2 in ImportPaths)
 			{
-				// Joins with a backslash, so paths follow Windows separator rules.
-				path=path2+"\\"+p;
+				path=Path.Combine(path2,p);
 				if(System.IO.File.Exists(path))
 				{
 					return System.IO.File.ReadAllText(path);

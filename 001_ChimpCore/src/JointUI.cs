@@ -72,6 +72,7 @@ namespace Chimp.Core
 					if(t=="End")
 						break;
 					Parts.Add(new UIPart(this));
+					GetTok();
 				}
 			}
 

@@ -17,7 +17,8 @@ namespace Chimp.Core
         {
 
 
-           // The joint file is loaded, produced and then played.
+           // The joint file is loaded, produced and then played; its imports come from Joints.
+           JointSettings.RegPath("Joints");
            JointApp M = new JointApp("Joints/GalaxyEditor.joint");
             M.Produce();
             M.Play( ); 
