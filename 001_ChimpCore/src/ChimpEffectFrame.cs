@@ -274,9 +274,8 @@ namespace Chimp.Core
 		public static ChimpFXNode ReadNode(System.IO.BinaryReader w)
 		{
 			string type = w.ReadString();
-			// The type name written by WriteNode is prefixed with "Xeno.Core." before lookup, so
-			// the saved name must resolve in that namespace.
-			ChimpFXNode nn = Activator.CreateInstance(Type.GetType("Xeno.Core." + type)) as ChimpFXNode;
+			// The type name written by WriteNode is looked up in Chimp.Core, where the node types are.
+			ChimpFXNode nn = Activator.CreateInstance(Type.GetType("Chimp.Core." + type)) as ChimpFXNode;
 			// The constructor adds default parameters; they are cleared so only the saved ones
 			// from ParMap remain.
 			nn.In.Clear();
@@ -504,6 +503,8 @@ namespace Chimp.Core
 		{
 			ChimpEffectPar a = pars[0];
 			ChimpEffectPar b = pars[1];
+			// A colour times a float is a vec4; two floats give a float.
+			string type = (a.To.Type == EffectParameterType.Vector4 || b.To.Type == EffectParameterType.Vector4) ? "vec4" : "float";
 
 			// The node name is overwritten, so every multiply node gets the variable prefix
 			// "floatResult", and the result variable is named from that and the output ID, e.g.
@@ -513,15 +514,15 @@ namespace Chimp.Core
 
 			// The declaration is emitted only once even when several multiply nodes share the same
 			// variable name.
-			if (!ChimpFX.MainCode.Contains("float floatResult_" + this.Out[0].ID + ";"))
+			if (!ChimpFX.MainCode.Contains(type + " floatResult_" + this.Out[0].ID + ";"))
 			{
-				ChimpFX.Code("float floatResult_" + this.Out[0].ID + ";");
+				ChimpFX.Code(type + " floatResult_" + this.Out[0].ID + ";");
 			}
 
 			ChimpFX.Code("floatResult_" + this.Out[0].ID + " = " + this.InTo(0) + " * " + this.InTo(1) + ";");
-			// The output type becomes Float once code is produced, though it was declared as
+			// The output type becomes the product's once code is produced, though it was declared as
 			// Anything.
-			this.Out[0].Type = EffectParameterType.Float;
+			this.Out[0].Type = type == "vec4" ? EffectParameterType.Vector4 : EffectParameterType.Float;
 		}
 	}
 

@@ -19,7 +19,7 @@ namespace Chimp.Core
         {
 
 
-            ChimpFX.Code("vec4 tex2d_" + In[0].To.Owner.PropNodeName + "_" + Out[0].ID + " = " + "texture2D( " + In[0].To.Owner.PropNodeName + " ,gl_TexCoord[0]);");
+            ChimpFX.Code("vec4 tex2d_" + In[0].To.Owner.PropNodeName + "_" + Out[0].ID + " = " + "texture2D( " + In[0].To.Owner.PropNodeName + " ,gl_TexCoord[0].xy);");
 
             // The output name given here lacks the "_" + output ID suffix used in the emitted
             // declaration.
