@@ -1,6 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Chimp.Core;
+using Chimp.Core.Physics;
 using OpenTK;
+using OpenTK.Graphics.OpenGL;
+using OpenTK.Input;
 using Xunit;
 
 namespace Chimp.Tests
@@ -57,6 +64,194 @@ namespace Chimp.Tests
                 return s.GetLevelAt(new Vector2(4, 0), "Heat");
             });
             Assert.Equal(1.2f, heat, 4);
+        }
+    
+        /// <summary>
+        /// Texture2DNode into xReadTexture2DNode, times a ConstantFloat, into a node's Diffuse input.
+        /// </summary>
+        static ChimpFXNode[] Graph()
+        {
+            ChimpFX.InitXenoFX();
+            ChimpFXNode tex = ChimpFX.GetNodeType("Texture2DNode").CreateNew();
+            ChimpFXNode read = ChimpFX.GetNodeType("xReadTexture2DNode").CreateNew();
+            xConstantFloat half = (xConstantFloat)ChimpFX.GetNodeType("ConstantFloat").CreateNew();
+            ChimpFXNode times = ChimpFX.GetNodeType("Multiply").CreateNew();
+            ChimpFXNode material = new ChimpFXNode("Material", EffectNodeType.Function);
+            material.AddIn(EffectParameterType.Vector4, "Diffuse", "Surface colour");
+            half.PropFloatValue = 0.5f;
+            half.UIPos = new Vector2(30, 40);
+            read.In[0].To = tex.Out[0];
+            times.In[0].To = read.Out[0];
+            times.In[1].To = half.Out[0];
+            material.In[0].To = times.Out[0];
+            return new[] { tex, read, half, times, material };
+        }
+
+        static int Program(ChimpEffect e)
+        {
+            return (int)typeof(ChimpEffect).GetField("_Program", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
+        }
+
+        [Fact]
+        public void FxGraphBecomesAFragmentShaderThatCompiles()
+        {
+            ChimpFXNode[] g = Graph();
+            Assert.Equal(new[] { typeof(xTexture2DNode), typeof(xReadTexture2DNode), typeof(xConstantFloat), typeof(xOperatorMultiply) },
+                g.Take(4).Select(n => n.GetType()));
+
+            ChimpFX.ConvertGraphToShader(g[4], "Graph.glsl");
+            Assert.Contains("fDif = floatResult_OutputValue;", File.ReadAllText("Graph.glsl"));
+            Game.Do(() => new ChimpEffect(null, "Graph.glsl"));
+        }
+
+        [Fact]
+        public void FxGraphWrittenAndReadBackIsTheSameGraph()
+        {
+            ChimpFXNode[] g = Graph();
+            MemoryStream file = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(file);
+            foreach (ChimpFXNode n in g) n.WriteParameters(w);
+            foreach (ChimpFXNode n in g) n.WriteNode(w);
+
+            file.Position = 0;
+            BinaryReader r = new BinaryReader(file);
+            ChimpFXNode.ParMap.Clear();
+            ChimpFXNode.NodeMap.Clear();
+            for (int i = g.Sum(n => n.In.Count + n.Out.Count); i > 0; i--)
+            {
+                ChimpEffectPar p = ChimpFXNode.ReadParameter(r);
+                ChimpFXNode.ParMap.Add(p.ThisName, p);
+            }
+            ChimpFXNode[] back = g.Select(n => ChimpFXNode.ReadNode(r)).ToArray();
+            foreach (ChimpFXNode n in back) ChimpFXNode.NodeMap.Add(n.PropNodeName, n);
+            foreach (ChimpEffectPar p in ChimpFXNode.ParMap.Values) p.EstablishLinks();
+
+            Assert.Equal(g.Select(n => n.GetType()), back.Select(n => n.GetType()));
+            Assert.Equal(g.Select(n => n.ID), back.Select(n => n.ID));
+            Assert.Equal(0.5f, ((xConstantFloat)back[2]).PropFloatValue);
+            Assert.Equal(new Vector2(30, 40), back[2].UIPos);
+            Assert.Same(back[0], back[1].In[0].To.Owner);
+            Assert.Same(back[1], back[3].In[0].To.Owner);
+            Assert.Same(back[2], back[3].In[1].To.Owner);
+            Assert.Same(back[3], back[4].GetIn("Diffuse").To.Owner);
+            Assert.Equal("OutputValue", back[4].In[0].To.ID);
+        }
+
+        [Fact]
+        public void ChainAndBoxFallUnderGravityAndKeepTheirLinks()
+        {
+            ChimpVP world = new ChimpVP();
+            ChimpVPhysicsBody chain = world.CreateChain(0, 0, 10, 0, 8, 0.5f);
+            ChimpVPhysicsBody box = world.CreateBox(100, 0, 5, 5, 0.5f);
+            world.AddBody(chain);
+            world.AddBody(box);
+            Assert.Equal(4, chain.Nodes.Count);
+            Vector2[] start = world.Nodes.Select(n => n.Pos).ToArray();
+
+            for (int step = 0; step < 5; step++)
+            {
+                world.Update(Vector2.Zero);
+            }
+
+            for (int i = 0; i < start.Length; i++)
+            {
+                Assert.Equal(start[i].Y + 5 * world.Gravity.Y, world.Nodes[i].Pos.Y, 2);
+                ChimpVPhysicsNode n = world.Nodes[i];
+                for (int j = 0; j < n.Links.Count; j++)
+                {
+                    Assert.Equal(n.LinkDist[j], (n.Links[j].Pos - n.Pos).Length, 2);
+                }
+            }
+            Assert.Equal(6, box.Nodes.Sum(n => n.Links.Count) / 2);
+        }
+
+        [Fact]
+        public void TextAreaKeysTypeSplitJoinAndMove()
+        {
+            UITextArea t = Game.Do(() => new UITextArea(0, 0, 200, 100, null));
+            List<string> lines = (List<string>)typeof(UITextArea).GetField("mText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
+            Action<Key> type = k => { t.OnKeyDown(k); t.OnKeyUp(k); };
+
+            t.OnKeyDown(Key.ShiftLeft);
+            type(Key.H);
+            t.OnKeyUp(Key.ShiftLeft);
+            foreach (Key k in new[] { Key.I, Key.Space, Key.Number4, Key.Number2 }) type(k);
+            Assert.Equal(new[] { "Hi 42" }, lines);
+
+            type(Key.Left);
+            type(Key.Left);
+            type(Key.Enter);
+            Assert.Equal(new[] { "Hi ", "42" }, lines);
+            Assert.Equal(new[] { 0, 1 }, new[] { t.EditX, t.EditY });
+
+            type(Key.BackSpace);
+            Assert.Equal(new[] { "Hi 42" }, lines);
+            Assert.Equal(new[] { 3, 0 }, new[] { t.EditX, t.EditY });
+
+            type(Key.Delete);
+            Assert.Equal(new[] { "Hi 2" }, lines);
+            type(Key.Enter);
+            type(Key.Left);
+            Assert.Equal(new[] { 3, 0 }, new[] { t.EditX, t.EditY });
+            type(Key.Delete);
+            Assert.Equal(new[] { "Hi 2" }, lines);
+            type(Key.Right);
+            Assert.Equal(4, t.EditX);
+        }
+
+        [Fact]
+        public void LayoutFrameWrapsRowsOrLinesUpInARowOrAColumn()
+        {
+            UILayoutFrame f = new UILayoutFrame(0, 0, 100, 100, null);
+            ChimpWidget[] w = Enumerable.Range(0, 3).Select(i => new ChimpWidget(Vector2.Zero, new Vector2(40, 20), f)).ToArray();
+            Func<Vector2[]> placed = () => { f.OnRender(); return w.Select(x => x.Pos).ToArray(); };
+
+            Assert.Equal(new[] { new Vector2(0, 0), new Vector2(44, 0), new Vector2(0, 24) }, placed());
+            f.MultiLine = false;
+            Assert.Equal(new[] { new Vector2(0, 0), new Vector2(44, 0), new Vector2(88, 0) }, placed());
+            f.LeftToRight = false;
+            Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 24), new Vector2(0, 48) }, placed());
+            f.MultiLine = true;
+            f.AutoFit = true;
+            Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 36), new Vector2(0, 72) }, placed());
+            Assert.Equal(f.BlockSize, w[2].Size);
+        }
+
+        [Fact]
+        public void FrameResizesByItsCornerButton()
+        {
+            UIFrame f = Game.Do(() => { UIFrame x = new UIFrame(100, 100, 200, 150, "Resizable", null); ChimpUI.SetRoot(x); return x; });
+            Vector2 grip = f.ResizeBut.GlobalPos + f.ResizeBut.Size / 2;
+            Vector2 close = f.CloseBut.Pos;
+
+            Game.Press(grip.X, grip.Y);
+            Game.Move(grip.X + 30, grip.Y + 20);
+            Game.Release(grip.X + 30, grip.Y + 20);
+
+            Assert.Equal(new Vector2(230, 170), f.Size);
+            Assert.Equal(new Vector2(100, 100), f.Pos);
+            Assert.Equal(close + new Vector2(30, 0), f.CloseBut.Pos);
+            Assert.Equal(184, f.TitleBar.Size.X);
+        }
+
+        [Fact]
+        public void BlurBaseEffectTakesItsRadius()
+        {
+            float[] got = Game.Do(() =>
+            {
+                ChimpBase b = new ChimpBase();
+                b.SetBaseFX_Blur();
+                b.BaseEffect.Use();
+                b.SetFX_Blur(0.125f);
+                int program = Program(b.BaseEffect);
+                float radius;
+                int source;
+                GL.GetUniform(program, GL.GetUniformLocation(program, "BlurRadius"), out radius);
+                GL.GetUniform(program, GL.GetUniformLocation(program, "SourceMap"), out source);
+                b.BaseEffect.Fin();
+                return new[] { radius, source };
+            });
+            Assert.Equal(new[] { 0.125f, 0f }, got);
         }
     }
 }
