@@ -13,7 +13,10 @@ namespace Chimp.Core
 	public class UIDoc
 	{
 		public static Dictionary<string,UIDoc> Docs = new Dictionary<string, UIDoc>();
-		public static void RegDoc(string n, UIDoc d){Docs.Add(n,d);}
+		/// <summary>
+		/// Registering a name again replaces the doc, as a script run again registers its UIs again.
+		/// </summary>
+		public static void RegDoc(string n, UIDoc d){Docs[n] = d;}
 		/// <summary>
 		/// Throws KeyNotFoundException if n was never registered.
 		/// </summary>
