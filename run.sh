@@ -2,13 +2,15 @@
 # Builds and runs the project under Mono.
 #   ./run.sh test          install what a new machine lacks, build the three parts, run the tests under Xvfb
 #   ./run.sh game          start the game (Chimp.Core.Program), on $DISPLAY or else under Xvfb
+#   ./run.sh ide [file]    start the ElbeRaIDE script editor, opening a .joint file if one is given
 set -euo pipefail
+caller=$PWD
 cd "$(dirname "$0")"
 top=$PWD
 
 install() {
     local need=()
-    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri; do
+    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri subversion; do
         dpkg -s "$p" >/dev/null 2>&1 || need+=("$p")
     done
     if [ ${#need[@]} -gt 0 ]; then
@@ -42,6 +44,14 @@ case "${1:-}" in
         build 003_Chimp/Chimp.csproj
         cd "$top/003_Chimp/bin/Debug"
         display mono Chimp.exe
+        ;;
+    ide)
+        install
+        build 002_ElbeRaIDE/ElbeRaIDE.csproj
+        file=""
+        [ -z "${2:-}" ] || file=$(cd "$caller" && readlink -f "$2")
+        cd "$top/002_ElbeRaIDE/bin/Debug"
+        display mono ElbeRaIDE.exe ${file:+"$file"}
         ;;
     *)
         sed -n '2,5p' "$0"

@@ -67,7 +67,7 @@ namespace ElbeRaIDE
             NewWord("Bool", Color.DarkViolet);
 
             // Calling Show and then Hide creates the popup's window while leaving it hidden.
-            CC = new CodeComplete();
+            CC = new CodeComplete(this);
             CC.Show();
             CC.Hide();
         }
@@ -307,7 +307,7 @@ namespace ElbeRaIDE
             // Close disposes the popup, so it is recreated here before reuse.
             if (CC.IsDisposed)
             {
-                CC = new CodeComplete
+                CC = new CodeComplete(this)
                 {
                     JR = this.JR
                 };
