@@ -10,7 +10,7 @@ top=$PWD
 
 install() {
     local need=()
-    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri subversion; do
+    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri subversion imagemagick; do
         dpkg -s "$p" >/dev/null 2>&1 || need+=("$p")
     done
     if [ ${#need[@]} -gt 0 ]; then
@@ -34,10 +34,16 @@ case "${1:-}" in
     test)
         install
         build tests/Tests.csproj
+        build tests/Ide/IdeTests.csproj
         packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-        cd "$top/tests/bin/Debug"
         unset DISPLAY
-        display mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" Tests.dll -parallel none -noappdomain
+        # The engine and game tests, and the IDE's, each in a process of their own.
+        rc=0
+        for t in tests/bin/Debug/Tests.dll tests/Ide/bin/Debug/IdeTests.dll; do
+            (cd "$top/$(dirname "$t")" && display mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+                "$(basename "$t")" -parallel none -noappdomain) || rc=1
+        done
+        exit $rc
         ;;
     game)
         install
