@@ -10,7 +10,7 @@ top=$PWD
 
 install() {
     local need=()
-    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1-mesa-dri subversion imagemagick; do
+    for p in mono-devel libgdiplus xvfb xauth xdotool fonts-dejavu-core libgl1 libglx-mesa0 libgl1-mesa-dri subversion imagemagick; do
         dpkg -s "$p" >/dev/null 2>&1 || need+=("$p")
     done
     if [ ${#need[@]} -gt 0 ]; then
