@@ -220,7 +220,15 @@ namespace Chimp.Tests
         [Fact]
         public void FrameResizesByItsCornerButton()
         {
-            UIFrame f = Game.Do(() => { UIFrame x = new UIFrame(100, 100, 200, 150, "Resizable", null); ChimpUI.SetRoot(x); return x; });
+            UIFrame f = Game.Do(() =>
+            {
+                // A bare state on top, so that no game state takes the mouse.
+                ChimpApp.RegState("Bare", new ChimpState());
+                ChimpApp.PushState("Bare");
+                UIFrame x = new UIFrame(100, 100, 200, 150, "Resizable", null);
+                ChimpUI.SetRoot(x);
+                return x;
+            });
             Vector2 grip = f.ResizeBut.GlobalPos + f.ResizeBut.Size / 2;
             Vector2 close = f.CloseBut.Pos;
 
