@@ -15,6 +15,20 @@ namespace Chimp.Tests
     [TestCaseOrderer("Chimp.Tests.ByName", "Tests")]
     public class GameTests
     {
+        /// <summary>
+        /// Looks at the scene's objects on the game loop, under the lock its update threads hold
+        /// while they add particles.
+        /// </summary>
+        static T InScene<T>(ChimpScene scene, Func<ChimpBase[], T> look)
+        {
+            return Game.Do(() =>
+            {
+                scene.ObjectLock.WaitOne();
+                try { return look(scene.ObjectList.ToArray()); }
+                finally { scene.ObjectLock.ReleaseMutex(); }
+            });
+        }
+
         [Fact]
         public void J3_IntroCreditsZoomAndAClickMovesOn()
         {
@@ -22,7 +36,7 @@ namespace Chimp.Tests
             Game.Do(() => { while (ChimpApp.CurState != intro) ChimpApp.PopState(); });
             Game.Frames(3);
             Assert.True(intro.CredI >= 1);
-            Assert.True(Game.Do(() => IntroPart1.DesignScene.ObjectList.Any(o => o.Scale == intro.CredS && o.Scale > 0.2f)));
+            Assert.True(InScene(IntroPart1.DesignScene, all => all.Any(o => o.Scale == intro.CredS && o.Scale > 0.2f)));
 
             Game.Press(500, 300);
             Assert.Same(intro, Game.Do(() => ChimpApp.CurState));
@@ -42,8 +56,7 @@ namespace Chimp.Tests
         public void J4_StoryScrollsUpAndAClickOpensTheMenu()
         {
             Assert.IsType<IntroPart2>(Game.Do(() => ChimpApp.CurState));
-            Func<float> y = () => Game.Do(() => IntroPart1.DesignScene.ObjectList.OfType<ActorText>()
-                .Single(t => t.Text.StartsWith("On the brink")).Pos.Y);
+            Func<float> y = () => InScene(IntroPart1.DesignScene, all => all.OfType<ActorText>().Single(t => t.Text.StartsWith("On the brink")).Pos.Y);
             float start = y();
             Game.Frames(5);
             Assert.True(y() < start);
@@ -97,7 +110,7 @@ namespace Chimp.Tests
 
             Game.Click(GameInfo.BNextTalk);
             Assert.Equal("Captain Evander>Orion", talk());
-            Assert.Contains("What a beautiful sight.", GameInfo.BNextTalk.Parent.Widgets.Select(w => w.Text));
+            Assert.Contains("What a beautiful sight.", Game.Do(() => GameInfo.BNextTalk.Parent.Widgets.Select(w => w.Text).ToArray()));
             Game.Click(GameInfo.BNextTalk);
             Game.Click(GameInfo.BNextTalk);
             Game.WaitFor(() => GameInfo.GameActive, "the talks to end");
