@@ -259,6 +259,7 @@ namespace Chimp.Core
 				Exit();
 			}
 
+			ChimpUI.UILock.WaitOne();
 			// A pending push uses up the whole tick: no state or transient updates that frame.
 			if (DelayState != "")
 			{
@@ -280,6 +281,7 @@ namespace Chimp.Core
 					t.OnUpdate();
 				}
 			}
+			ChimpUI.UILock.ReleaseMutex();
 		}
 
 		int Fps = 0;

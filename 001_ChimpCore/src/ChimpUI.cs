@@ -21,9 +21,10 @@ namespace Chimp.Core
 		/// </summary>
 		private static int TickRate = 35;
 		/// <summary>
-		/// Guards UIRoot between the update thread, SetPage and RenderUI.
+		/// Guards UIRoot between the update thread, SetPage, RenderUI and ChimpApp's update tick,
+		/// in which states build and change their UI.
 		/// </summary>
-		private static readonly System.Threading.Mutex UILock = new Mutex();
+		internal static readonly System.Threading.Mutex UILock = new Mutex();
 		
 		public static void InitUI()
 		{
