@@ -53,7 +53,6 @@ namespace ElbeRaIDE
             list.SelectedIndex = 0;
             Show();
             // Typing goes on in the editor while the popup shows.
-            doc.FindForm().Activate();
             doc.Controls.OfType<RichTextBox>().First().Focus();
         }
 
