@@ -67,24 +67,24 @@ namespace Chimp.Tests
         }
     
         /// <summary>
-        /// Texture2DNode into xReadTexture2DNode, times a ConstantFloat, into a node's Diffuse input.
+        /// Texture2DNode into xReadTexture2DNode, times a whole-number ConstantFloat, into a node's Diffuse input.
         /// </summary>
         static ChimpFXNode[] Graph()
         {
             ChimpFX.InitXenoFX();
             ChimpFXNode tex = ChimpFX.GetNodeType("Texture2DNode").CreateNew();
             ChimpFXNode read = ChimpFX.GetNodeType("xReadTexture2DNode").CreateNew();
-            xConstantFloat half = (xConstantFloat)ChimpFX.GetNodeType("ConstantFloat").CreateNew();
+            xConstantFloat twice = (xConstantFloat)ChimpFX.GetNodeType("ConstantFloat").CreateNew();
             ChimpFXNode times = ChimpFX.GetNodeType("Multiply").CreateNew();
             ChimpFXNode material = new ChimpFXNode("Material", EffectNodeType.Function);
             material.AddIn(EffectParameterType.Vector4, "Diffuse", "Surface colour");
-            half.PropFloatValue = 0.5f;
-            half.UIPos = new Vector2(30, 40);
+            twice.PropFloatValue = 2;
+            twice.UIPos = new Vector2(30, 40);
             read.In[0].To = tex.Out[0];
             times.In[0].To = read.Out[0];
-            times.In[1].To = half.Out[0];
+            times.In[1].To = twice.Out[0];
             material.In[0].To = times.Out[0];
-            return new[] { tex, read, half, times, material };
+            return new[] { tex, read, twice, times, material };
         }
 
         static int Program(ChimpEffect e)
@@ -128,7 +128,7 @@ namespace Chimp.Tests
 
             Assert.Equal(g.Select(n => n.GetType()), back.Select(n => n.GetType()));
             Assert.Equal(g.Select(n => n.ID), back.Select(n => n.ID));
-            Assert.Equal(0.5f, ((xConstantFloat)back[2]).PropFloatValue);
+            Assert.Equal(2f, ((xConstantFloat)back[2]).PropFloatValue);
             Assert.Equal(new Vector2(30, 40), back[2].UIPos);
             Assert.Same(back[0], back[1].In[0].To.Owner);
             Assert.Same(back[1], back[3].In[0].To.Owner);

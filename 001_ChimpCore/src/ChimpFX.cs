@@ -146,9 +146,7 @@ namespace Chimp.Core {
             return new xConstantFloat();
         }
         public override void ProduceSegment(List<ChimpEffectPar> pars) {
-            // The float is formatted with the current culture, so a comma decimal separator would
-            // produce invalid GLSL.
-            ChimpFX.Code("const float " + PropNodeName + "_" + Out[0].ID + " = " +PropFloatValue+ ";");
+            ChimpFX.Code("const float " + PropNodeName + "_" + Out[0].ID + " = " +PropFloatValue.ToString("0.0#########", System.Globalization.CultureInfo.InvariantCulture)+ ";");
         }
     }
 
