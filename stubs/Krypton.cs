@@ -31,6 +31,21 @@ namespace ComponentFactory.Krypton.Toolkit
                 }
             }
         }
+
+        /// <summary>
+        /// A click or an arrow key past the end of a line whose last run is coloured puts Mono's
+        /// caret after the line break, still on that line; a typed Enter then leaves an empty line
+        /// that Lines throws on. The caret goes back to the end of its line, as on Windows.
+        /// </summary>
+        protected override void OnSelectionChanged(System.EventArgs e)
+        {
+            if (SelectionLength == 0 && GetFirstCharIndexOfCurrentLine() < GetFirstCharIndexFromLine(GetLineFromCharIndex(SelectionStart)))
+            {
+                Select(SelectionStart - 1, 0);
+                return;
+            }
+            base.OnSelectionChanged(e);
+        }
     }
 
     public class KryptonTextBox : TextBox
