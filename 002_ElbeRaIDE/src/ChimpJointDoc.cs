@@ -109,7 +109,8 @@ namespace ElbeRaIDE
             AutoLight = false;
             EditArea.Text = t;
             AutoLight = true;
-            
+            // The caret of the script open before counts for nothing in this one.
+            LastChar = -1;
         }
         public void Highlight(int s1, int s2)
         {
@@ -269,6 +270,8 @@ namespace ElbeRaIDE
                     int i = n._i;
                     string t = n.GetTok();
                     int ii = n._i;
+                    // GetTok skips the blanks before the token, which are not part of it.
+                    while (i < ii && char.IsWhiteSpace(incLine[i])) i++;
                     int pos = EditArea.SelectionStart - s1;
                     // The end is inclusive, so a caret just after a token still selects it. For
                     // example, a token spanning 4..7 of the line with the caret at 7 becomes
