@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Chimp.Core;
 using Xunit;
@@ -21,19 +22,27 @@ namespace ElbeRaIDE.Tests
         }
 
         /// <summary>
-        /// Types text at the end of a line, as the keyboard does, into the editor.
+        /// Clicks past the end of a line and types there, End first, with real keys, as a user
+        /// does; "\n" is the Enter key. Returns once the editor holds them all.
         /// </summary>
         static void Type(int line, string text)
         {
-            Ide.Do(() =>
+            Point past = Ide.Do(() =>
             {
                 RichTextBox e = Ide.Editor;
-                e.Select(e.GetFirstCharIndexFromLine(line) + e.Lines[line].Length, 0);
-                foreach (char c in text)
-                {
-                    e.SelectedText = c.ToString();
-                }
+                return e.PointToScreen(new Point(e.Width - 20, e.GetPositionFromCharIndex(e.GetFirstCharIndexFromLine(line)).Y + 4));
             });
+            int length = Ide.Do(() => Ide.Editor.TextLength);
+            Ide.Run("xdotool", "mousemove " + past.X + " " + past.Y + " click 1");
+            // Mono drops the keys pressed in about a second after a click.
+            Thread.Sleep(1500);
+            Ide.Run("xdotool", "key End");
+            string[] lines = text.Split('\n');
+            for (int i = 0; i < lines.Length; i++)
+            {
+                Ide.Run("xdotool", (i > 0 ? "key Return " : "") + "type --delay 50 \"" + lines[i] + "\"");
+            }
+            Ide.WaitFor(() => Ide.Editor.TextLength >= length + text.Length, "the keys to arrive");
         }
 
         [Fact]
@@ -47,37 +56,32 @@ namespace ElbeRaIDE.Tests
         }
 
         [Fact]
-        public void EnterOnAnIndentedLineKeepsTheIndent()
+        public void EnterOnAnIndentedLineKeepsTheIndentAndTheNewLinesAreColoured()
         {
             Ide.OpenNew(Demo);
-            Type(3, "\nSpeed = (2)");
+            Type(3, "\nSpeed = (2)\nIf (Speed > 1)");
 
-            Assert.Equal("    Speed = (2)", Ide.Do(() => Ide.Editor.Lines[4]));
+            Assert.Equal(new[] { "    Speed = (2)", "    If (Speed > 1)" }, Ide.Do(() => Ide.Editor.Lines.Skip(4).Take(2).ToArray()));
+            int line5 = Ide.Do(() => Ide.Editor.GetFirstCharIndexFromLine(5));
+            Assert.Equal(Color.DarkRed.ToArgb(), ColourAt(line5 + 4, 2).ToArgb());
         }
 
         [Fact]
-        public void CompletionListsTheStatesMembersAndPutsTheChoiceInPlace()
+        public void CompletionListsTheStatesMembersPutsTheChoiceInPlaceAndSaveWritesIt()
         {
-            Ide.OpenNew(Demo);
-            int last = Ide.Do(() => Ide.Editor.Lines.Length - 1);
-            Type(last, "Demo . Co");
+            string path = Ide.OpenNew(Demo);
+            Type(3, "\nDemo . Co");
 
             Ide.WaitFor(() => Ide.Form.Doc.CC.Visible, "the completion popup");
             ListBox list = (ListBox)typeof(CodeComplete).GetField("list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Ide.Form.Doc.CC);
             Assert.Equal(new[] { "Count" }, Ide.Do(() => list.Items.Cast<string>().ToArray()));
-            Ide.Do(() => typeof(ListBox).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { System.EventArgs.Empty }));
+            Point item = Ide.Do(() => list.PointToScreen(new Point(10, list.GetItemRectangle(0).Y + 5)));
+            Ide.Run("xdotool", "mousemove " + item.X + " " + item.Y + " click --repeat 2 --delay 100 1");
+            Ide.WaitFor(() => !Ide.Form.Doc.CC.Visible, "the choice");
 
-            Assert.EndsWith(".Count", Ide.Do(() => Ide.Editor.Lines[last]));
-        }
-
-        [Fact]
-        public void SaveWritesTheScript()
-        {
-            string path = Ide.OpenNew(Demo);
-            Type(0, " ");
+            Assert.Equal("    Demo . Count", Ide.Do(() => Ide.Editor.Lines[4]));
             Ide.Menu("File", "Save");
-
-            Assert.StartsWith("State Demo Auto \n", File.ReadAllText(path));
+            Assert.Contains("    Count = (3)\n    Demo . Count\nUseUI Panel\n", File.ReadAllText(path));
         }
 
         [Fact]
@@ -115,7 +119,6 @@ namespace ElbeRaIDE.Tests
             Ide.Do(() => Pick(new SvnUrlGetter { Owner = Ide.Form, Checkout = true }, "file://" + repo, ""));
             Assert.True(File.Exists(Path.Combine(project, "shared.joint")));
 
-            Type(0, " ");
             Ide.Menu("File", "Save");
             Ide.Do(() => Pick(new SvnUrlGetter { Owner = Ide.Form, Commit = true }, "file://" + repo, "Edited in the IDE"));
 
