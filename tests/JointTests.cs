@@ -76,7 +76,7 @@ namespace Chimp.Tests
         public void IfElseIfAndElseTakeTheirBranches()
         {
             Run("Branches", "State Branches Auto\nVar (Int A, Int B, Int C)\nEvent OnStart\n"
-                + "If (1 > 2)\nA = (1)\nElseIf (2 > 1)\nA = (2)\nElse\nA = (3)\nEnd\n"
+                + "If (1 > 2)\nA = (1)\nElseIf (1 > 2 || 2 > 1)\nA = (2)\nElse\nA = (3)\nEnd\n"
                 + "If (1 > 2)\nB = (1)\nElseIf (1 > 2)\nB = (2)\nElse\nB = (3)\nEnd\n"
                 + "If (2 > 1)\nC = (1)\nElse\nC = (3)\nEnd\nEnd\nEnd\n");
 
@@ -87,8 +87,8 @@ namespace Chimp.Tests
         [Fact]
         public void DebugMessagePrints()
         {
-            string printed = Game.Printed(() => Run("Debug", "State Debug Auto\nEvent OnStart\nDebugMessage (\"Hello \" + 42)\nEnd\nEnd\n"));
-            Assert.Contains("Hello 42", printed);
+            string printed = Game.Printed(() => Run("Debug", "State Debug Auto\nEvent OnStart\nDebugMessage (\"(Hello) \" + 42)\nEnd\nEnd\n"));
+            Assert.Contains("(Hello) 42", printed);
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace Chimp.Tests
         {
             Run("Panel", "State Paneled Auto\nEvent OnStart\nUseUI Panel\nEnd\nEnd\n"
                 + "UI Panel\nUIFrame Win (10) (10) (300) (200) (\"Window\")\n"
-                + "UIButton Ok (5) (20) (50) (20) (\"OK\")\nEnd\n"
+                + "UIButton Ok (5) (20) (50) (20) (\"OK\")\nEnd\nUIButton Bare (5) (45) (50) (20)\nEnd\n"
                 + "UIFrame Inner (60) (20) (200) (100) (\"Inner\")\nUIButton Deep (5) (20) (50) (20) (\"Deep\")\nEnd\nEnd\n"
                 + "End\n");
 
@@ -122,6 +122,7 @@ namespace Chimp.Tests
             Assert.IsType<UIFrame>(inner);
             Assert.Same(inner, inner.Widgets.Single(w => w.Text == "Deep").Parent);
             Assert.Empty(ok.Widgets);
+            Assert.Contains(win.Widgets, w => w.Text == "" && w is UIButton);
         }
 
         [Fact]
@@ -131,7 +132,7 @@ namespace Chimp.Tests
                 + "ScreenFilter Tint\nTex (Scratch Work, Extra)\nPar (Float Strength, Pixel Color)\nVar (Int I, Pixel Sum)\n"
                 + "Shader\nSetPixel Sum To (SourceMap((PixelAX),(PixelAY)))\nLoop I (0) To (4)\n"
                 + "SetPixel Sum To (Sum + Extra((PixelAX),(PixelAY)) * Strength)\nEnd\n"
-                + "SetPixel DestPixel To (Sum * Color)\nEnd\nEnd\n");
+                + "Sum = Sum * Strength ;\nSetPixel DestPixel To (Sum * Color)\nEnd\nEnd\n");
 
             Assert.Contains("sum = sum+readPixel(Extra,gl_TexCoord[0].x,gl_TexCoord[0].y)*strength;", File.ReadAllText("Tint.glsl"));
             float[] got = Game.Do(() =>

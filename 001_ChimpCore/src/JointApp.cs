@@ -14,8 +14,7 @@ namespace Chimp.Core
     {
         public Dictionary<string, AppState> Apps = new Dictionary<string, AppState>();
         /// <summary>
-        /// The state marked Auto; WriteOutput and Play both need it set, and a later Auto state
-        /// replaces an earlier one.
+        /// The state marked Auto, which Play needs; a later Auto state replaces an earlier one.
         /// </summary>
         private AppState AutoState = null;
         public List<AppTransient> TList = new List<AppTransient>();
@@ -89,8 +88,9 @@ namespace Chimp.Core
                 l("\nUIDoc.RegDoc(\"" + ui.Name + "\",new " + ui.Name + "());\n\n");
             }
             // The Auto state is pushed after every state and UI is registered, so the first state
-            // can use them straight away.
-            l("\n ChimpApp.PushState(\"" + AutoState.Name + "\");");
+            // can use them straight away. Without one, Play says so and runs nothing.
+            if (AutoState != null)
+                l("\n ChimpApp.PushState(\"" + AutoState.Name + "\");");
             l("\n}\n}\n");
 
             foreach (JointUI ui in IList)
@@ -124,7 +124,7 @@ namespace Chimp.Core
             l("using OpenTK.Graphics.OpenGL;");
 
             // The namespace is the Auto state's name, under which Play looks up its types.
-            _cw.WriteLine(@"namespace " + AutoState.Name+"\n{");
+            _cw.WriteLine(@"namespace " + (AutoState != null ? AutoState.Name : AppName)+"\n{");
         }
         public void WriteCSharpFooter()
         {

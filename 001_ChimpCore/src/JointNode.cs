@@ -196,8 +196,7 @@ namespace Chimp.Core
 				if(_cw == null)
 				{
 					Console.WriteLine("Bullshit!");
-					while(true)
-					{}
+					throw new InvalidOperationException("No output writer for " + s);
 				}
 				j.Name = s;
 				
@@ -372,9 +371,12 @@ namespace Chimp.Core
 				_i++;
 			}
 			
+			// Inside quotes punctuation belongs to the string, so it is not split off here.
+			if(!quote)
 			switch(PeekC())
 			{
 				case "[": case "]":
+				case "|":
 				case "=":
 				case "\\":
 				case "+":

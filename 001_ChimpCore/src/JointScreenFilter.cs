@@ -241,7 +241,7 @@ namespace Chimp.Core
                                         brk = true;
                                     }
                                     break;
-                                // Any other token is copied into the GLSL verbatim with spaces
+                                // Any other token is copied into the GLSL with spaces
                                 // around it, except that the spacing next to "." is dropped so
                                 // member access stays intact.
                                 default:
@@ -273,6 +273,11 @@ namespace Chimp.Core
                                         case "DestPixel":
                                             tk = "gl_FragColor";
                                             break;
+                                    }
+                                    // Par and Var names are declared in lower case, so their uses are too.
+                                    if (ParList.Any(v => v.Name == tk.ToLower()) || WorkList.Any(v => v.Name == tk.ToLower()))
+                                    {
+                                        tk = tk.ToLower();
                                     }
                                     
                                     CodeList += PSpace + tk + NSpace;

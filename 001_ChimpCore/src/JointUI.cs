@@ -87,7 +87,11 @@ namespace Chimp.Core
 				w(",");
 				H.WriteOutput();
 				w(",");
-				Text.WriteOutput();
+				// A part written without its text gets an empty one, as a new widget has.
+				if(Text!=null)
+					Text.WriteOutput();
+				else
+					w("\"\"");
 				// Nested parts pass their enclosing part as the last constructor argument, while
 				// the root passes null.
 				if(Parent.GetType()==this.GetType())
