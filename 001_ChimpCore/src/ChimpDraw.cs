@@ -17,10 +17,11 @@ namespace Chimp.Core
         public static Vector3 UVScale = new Vector3(1, 1, 1);
 
         /// <summary>
-        /// Rendered text is cached by its string, and entries are never evicted. Each distinct
-        /// string keeps its texture for the life of the program.
+        /// Rendered text is cached by its string. Once it holds MaxTextCache strings, a new one
+        /// empties it and frees its textures, so text that changes every frame does not pile up.
         /// </summary>
         public static Dictionary<string, ChimpText.ChimpTextCache> TextCache = new Dictionary<string, ChimpText.ChimpTextCache>();
+        const int MaxTextCache = 256;
 
         public static ChimpBlend BlendMode=ChimpBlend.Alpha;
 
@@ -119,9 +120,8 @@ namespace Chimp.Core
             XQuadLit.SetInt("BasicMode", 0);
             normMap.Bind(1);
             specMap.Bind(2);
-            // This nested Image call calls Use on XQuadLit again and sets BasicMode to 1 before
-            // drawing, and it also calls Fin before this method does.
-            Image(pos, a, s, col, diffMap, false);
+            // BasicImage draws with the lit mode set above and binds diffMap to unit 0.
+            BasicImage(ref pos, ref a, ref s, ref col, diffMap, false);
             specMap.Unbind(2);
             normMap.Unbind(1);
             XQuadLit.Fin();
@@ -241,13 +241,18 @@ namespace Chimp.Core
             if (txt == null) {
                 txt = "-";
             }
-            // Spaces are replaced with "~" in the cache key, so a string that differs only by
-            // having "~" where another has a space reuses the cached texture of that other string.
-            string hash = txt.Replace(" ", "~");
+            // The text itself is the cache key.
+            string hash = txt;
             if (ChimpDraw.TextCache.ContainsKey(hash)) {
                 cache = ChimpDraw.TextCache[hash];
             }
             else {
+                if (ChimpDraw.TextCache.Count >= MaxTextCache) {
+                    foreach (ChimpText.ChimpTextCache old in ChimpDraw.TextCache.Values) {
+                        GL.DeleteTexture(old.Visual.Texture);
+                    }
+                    ChimpDraw.TextCache.Clear();
+                }
                 cache = ChimpText.CreateText(txt);
                 ChimpDraw.TextCache.Add(hash, cache);
             }
@@ -255,8 +260,8 @@ namespace Chimp.Core
         }
 
         /// <summary>
-        /// Sets the GL blend state from BlendMode. Additive, and any value not listed, leave the
-        /// current state unchanged. Mod does not touch alpha testing.
+        /// Sets the GL blend state from BlendMode. Any value not listed leaves the current state
+        /// unchanged. Mod does not touch alpha testing.
         /// </summary>
         static void Bind() {
             switch (BlendMode) {
@@ -275,6 +280,9 @@ namespace Chimp.Core
                     GL.BlendFunc(BlendingFactorSrc.DstColor, BlendingFactorDest.SrcColor);
                     return;
                 case ChimpBlend.Additive:
+                    GL.Enable(EnableCap.Blend);
+                    GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.One);
+                    GL.Disable(EnableCap.AlphaTest);
                     return;
             }
         }
@@ -301,9 +309,9 @@ namespace Chimp.Core
 
             // V runs from 1 at the top to 0 at the bottom. Only the far edges are multiplied by
             // UVScale, so a scale of 2 tiles the texture twice, assuming the wrap mode repeats.
-            GL.TexCoord2(0, 1); GL.Vertex2(pos.X, pos.Y);
+            GL.TexCoord2(0, 1 * UVScale.Y); GL.Vertex2(pos.X, pos.Y);
             
-            GL.TexCoord2(1 * UVScale.X, 1); GL.Vertex2(pos.X + pos.Z, pos.Y);
+            GL.TexCoord2(1 * UVScale.X, 1 * UVScale.Y); GL.Vertex2(pos.X + pos.Z, pos.Y);
             
             GL.TexCoord2(1 * UVScale.X, 0 * UVScale.Y); GL.Vertex2(pos.X + pos.Z, pos.Y + pos.W);
             

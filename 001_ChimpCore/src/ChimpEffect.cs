@@ -286,11 +286,11 @@ namespace Chimp.Core
 			{
 				int id = GL.CreateShader(type);
 
-				// The file stream and reader are never disposed, so the file handle stays open
-				// until collected.
+				// The reader, and with it the file, is closed once the source is read.
 				FileStream fr = new FileStream(path, FileMode.Open, FileAccess.Read);
 				TextReader r = new StreamReader(fr);
 				GL.ShaderSource(id, r.ReadToEnd());
+				r.Close();
 				GL.CompileShader(id);
 				int i;
 				GL.GetShader(id, ShaderParameter.CompileStatus, out i);

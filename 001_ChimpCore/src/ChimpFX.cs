@@ -22,15 +22,18 @@ namespace Chimp.Core {
         public static void ConvertGraphToShader(ChimpFXNode m, string path) {
             _fs = new FileStream(path, FileMode.Create, FileAccess.Write);
             _w = new StreamWriter(_fs);
-            WriteShader(m);
-            WriteFile();
-            // The writer must flush before the stream closes, or the buffered shader text is lost.
-            _w.Flush();
-            _fs.Flush();
-            _fs.Close();
-
-            _w = null;
-            _fs = null;
+            try {
+                WriteShader(m);
+                WriteFile();
+                // The writer must flush before the stream closes, or the buffered shader text is lost.
+                _w.Flush();
+                _fs.Flush();
+            }
+            finally {
+                _fs.Close();
+                _w = null;
+                _fs = null;
+            }
         }
 
         internal static void WriteFile() {

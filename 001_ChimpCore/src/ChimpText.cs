@@ -43,6 +43,8 @@ namespace Chimp.Core {
             
             _gfx.Dispose();
             gfx.Dispose();
+            // The texture holds its own copy of the pixels.
+            bitmap.Dispose();
 
             return cache;
         }

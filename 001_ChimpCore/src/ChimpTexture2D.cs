@@ -83,6 +83,7 @@ namespace Chimp.Core
             Format = TextureFormat.Rgb;
 
             tb.UnlockBits(buf);
+            tb.Dispose();
 
             GL.BindTexture(TextureTarget.Texture2D, 0);
             GL.Disable(EnableCap.Texture2D);
@@ -113,7 +114,7 @@ namespace Chimp.Core
             // reached.
             if (System.IO.File.Exists(path))
             {
-                FromBits(new Bitmap(path));
+                using (Bitmap b = new Bitmap(path)) FromBits(b);
             }
             else
             {

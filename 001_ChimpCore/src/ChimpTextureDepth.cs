@@ -42,6 +42,7 @@ namespace Chimp.Core
 
             // Unlocking must wait until after TexImage2D, because the upload reads from Scan0.
             bitmap.UnlockBits(bitmap_data);
+            bitmap.Dispose();
 
             // Unbinding keeps later GL texture calls from changing this texture.
             GL.BindTexture(TextureTarget.Texture2D, 0);

@@ -206,9 +206,8 @@ namespace Chimp.Core
             ChimpDraw.BlendMode = ChimpBlend.Alpha;
             Alpha = 1.0f;
             Color = new Color4(1.0f, 1.0f, 1.0f, 1.0f);
-            // Here a false DistortBG takes the distortion path and true the plain image, the
-            // reverse of OnRender.
-            if (!DistortBG)
+            // As in OnRender, DistortBG takes the distortion path.
+            if (DistortBG)
             {
                 ChimpDraw.ImageDistort(
                                        new Vector4(DrawPos.X - (Size.X/2), DrawPos.Y - (Size.Y/2), Size.X, Size.Y),

@@ -21,8 +21,8 @@ namespace Chimp.Core
 
             ChimpFX.Code("vec4 tex2d_" + In[0].To.Owner.PropNodeName + "_" + Out[0].ID + " = " + "texture2D( " + In[0].To.Owner.PropNodeName + " ,gl_TexCoord[0].xy);");
 
-            // The output name given here lacks the "_" + output ID suffix used in the emitted
-            // declaration.
+            // Readers of the output add "_" + its ID to this name (InTo), which gives the
+            // variable declared above.
             PropNodeName = "tex2d_" + In[0].To.Owner.PropNodeName;
 
 
