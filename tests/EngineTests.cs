@@ -61,11 +61,57 @@ namespace Chimp.Tests
                 far.SetLevel("Heat", 5, 10);
                 s.AddObj(near);
                 s.AddObj(far);
+                // Right at the point, with no range for heat.
+                s.AddObj(new ChimpBase { Pos = new Vector2(4, 0) });
                 return s.GetLevelAt(new Vector2(4, 0), "Heat");
             });
             Assert.Equal(1.2f, heat, 4);
         }
-    
+
+        class Counted : ChimpBase
+        {
+            public int Updates;
+            public override bool OnUpdate(Vector2 pos) { Updates++; return false; }
+        }
+
+        class Quick : ChimpJob
+        {
+        }
+
+        [Fact]
+        public void SceneJobsUpdateEveryObjectAndEndedJobsAreDone()
+        {
+            Counted[] all = Enumerable.Range(0, 1001).Select(i => new Counted { ID = "c" + i }).ToArray();
+            ChimpScene s = Game.Do(() => new ChimpScene(1));
+            foreach (Counted c in all) s.AddObj(c);
+            // Each draw lets the scene's jobs make another pass.
+            Game.WaitFor(() => { s.Draw(); return all.All(c => c.Updates > 0); }, "every object to be updated");
+
+            s.RemoveObj(all[5]);
+            Assert.False(s.ObjectMap.ContainsKey("c5"));
+
+            Quick q = new Quick();
+            q.BeginJob();
+            Game.WaitFor(() => q.JobDone, "the monitor to see the job end");
+            lock (ChimpJob.Running) Assert.DoesNotContain(q, ChimpJob.Running);
+        }
+
+        [Fact]
+        public void ResizingTheWindowResizesTheView()
+        {
+            try
+            {
+                Game.Do(() => ChimpApp.Cur.ClientSize = new System.Drawing.Size(900, 500));
+                Game.WaitFor(() => ChimpApp.W == 900 && ChimpApp.H == 500, "the new size");
+                Assert.Equal(new Vector2(450, 250), ChimpApp.Mid);
+            }
+            finally
+            {
+                Game.Do(() => ChimpApp.Cur.ClientSize = new System.Drawing.Size(1024, 600));
+                Game.WaitFor(() => ChimpApp.W == 1024 && ChimpApp.H == 600, "the old size");
+            }
+        }
+
         /// <summary>
         /// Texture2DNode into xReadTexture2DNode, times a whole-number ConstantFloat, into a node's Diffuse input.
         /// </summary>
@@ -99,8 +145,20 @@ namespace Chimp.Tests
             Assert.Equal(new[] { typeof(xTexture2DNode), typeof(xReadTexture2DNode), typeof(xConstantFloat), typeof(xOperatorMultiply) },
                 g.Take(4).Select(n => n.GetType()));
 
+            // A second product beside the first, the square of the constant, and the two multiplied.
+            ChimpFXNode square = ChimpFX.GetNodeType("Multiply").CreateNew();
+            ChimpFXNode both = ChimpFX.GetNodeType("Multiply").CreateNew();
+            square.In[0].To = g[2].Out[0];
+            square.In[1].To = g[2].Out[0];
+            both.In[0].To = g[3].Out[0];
+            both.In[1].To = square.Out[0];
+            g[4].In[0].To = both.Out[0];
+
             ChimpFX.ConvertGraphToShader(g[4], "Graph.glsl");
-            Assert.Contains("fDif = floatResult_OutputValue;", File.ReadAllText("Graph.glsl"));
+            string glsl = File.ReadAllText("Graph.glsl");
+            Assert.Contains("fDif = " + both.PropNodeName + "_OutputValue;", glsl);
+            Assert.Contains(both.PropNodeName + "_OutputValue = " + g[3].PropNodeName + "_OutputValue * " + square.PropNodeName + "_OutputValue;", glsl);
+            Assert.Equal(3, new[] { g[3], square, both }.Select(n => n.PropNodeName).Distinct().Count());
             Game.Do(() => new ChimpEffect(null, "Graph.glsl"));
         }
 
@@ -197,6 +255,13 @@ namespace Chimp.Tests
             Assert.Equal(new[] { "Hi 2" }, lines);
             type(Key.Right);
             Assert.Equal(4, t.EditX);
+
+            // On the last line the caret stays there.
+            type(Key.Down);
+            type(Key.Right);
+            type(Key.Space);
+            Assert.Equal(new[] { "Hi 2 " }, lines);
+            Assert.Equal(new[] { 5, 0 }, new[] { t.EditX, t.EditY });
         }
 
         [Fact]
@@ -229,6 +294,8 @@ namespace Chimp.Tests
                 ChimpUI.SetRoot(x);
                 return x;
             });
+            // A page the engine can't read throws, and the UI goes on.
+            Assert.ThrowsAny<Exception>(() => Game.Do(() => ChimpUI.SetPage("NoSuchPage")));
             Vector2 grip = f.ResizeBut.GlobalPos + f.ResizeBut.Size / 2;
             Vector2 close = f.CloseBut.Pos;
 
@@ -240,6 +307,74 @@ namespace Chimp.Tests
             Assert.Equal(new Vector2(100, 100), f.Pos);
             Assert.Equal(close + new Vector2(30, 0), f.CloseBut.Pos);
             Assert.Equal(184, f.TitleBar.Size.X);
+        }
+
+        [Fact]
+        public void PageNodesBuildButtonsWithTheirParents()
+        {
+            Func<string, IFNode, IFNode> node = (name, parent) => { IFNode n = new IFNode(name, parent); n["Name"] = name; return n; };
+            IFNode top = node("Button", null);
+            node("Button", top);
+            node("Button", node("Frame", top));
+
+            ChimpWidget w = Game.Do(() => ChimpUI.NewWidget(top));
+            Assert.Same(w, Assert.Single(w.Widgets).Parent);
+        }
+
+        [Fact]
+        public void FramesInASceneDrawPlainOrDistortedAsTheyAsk()
+        {
+            Game.Do(() =>
+            {
+                new UIFrame(0, 0, 64, 64, new ChimpTexture2D("Res/UI/guiframe1.png"), null).OnSceneRender();
+                new UIFrame(0, 0, 64, 64, "Distorted").OnSceneRender();
+            });
+        }
+
+        [Fact]
+        public void DrawingTakesItsBlendModeLightAndTiling()
+        {
+            float[] got = Game.Do(() =>
+            {
+                ChimpDraw.BlendMode = ChimpBlend.Alpha;
+                ChimpDraw.Rect(new Vector4(0, 0, 1, 1), Vector4.One);
+                ChimpDraw.BlendMode = ChimpBlend.Additive;
+                ChimpDraw.Rect(new Vector4(0, 0, 1, 1), Vector4.One);
+                int dst = GL.GetInteger(GetPName.BlendDst);
+
+                // The lit overload leaves the lit mode set in its shader.
+                ChimpTexture2D art = new ChimpTexture2D("Res/UI/guiframe1.png");
+                ChimpLight light = new ChimpLight();
+                ChimpDraw.Image(new Vector4(0, 0, 8, 8), 0, 1, Vector4.One, art, art, art, light);
+                ChimpEffect lit = (ChimpEffect)typeof(ChimpDraw).GetField("XQuadLit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                int mode;
+                GL.GetUniform(Program(lit), GL.GetUniformLocation(Program(lit), "BasicMode"), out mode);
+
+                // A red over blue texture drawn with V scaled by 2 repeats every half of the quad.
+                System.Drawing.Bitmap bands = new System.Drawing.Bitmap(1, 2);
+                bands.SetPixel(0, 0, System.Drawing.Color.Red);
+                bands.SetPixel(0, 1, System.Drawing.Color.Blue);
+                ChimpDraw.BlendMode = ChimpBlend.Alpha;
+                ChimpDraw.UVScale = new Vector3(1, 2, 1);
+                ChimpDraw.Image(new Vector4(0, 0, 4, 8), new ChimpTexture2D(bands), Vector4.One);
+                ChimpDraw.UVScale = Vector3.One;
+                byte[] a = new byte[4], b = new byte[4];
+                GL.ReadPixels(1, (int)ChimpApp.H - 2, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, a);
+                GL.ReadPixels(1, (int)ChimpApp.H - 6, 1, 1, PixelFormat.Rgba, PixelType.UnsignedByte, b);
+                return new float[] { dst, mode, a[0] - b[0], a[2] - b[2] };
+            });
+            Assert.Equal(new float[] { (int)BlendingFactorDest.One, 0, 0, 0 }, got);
+        }
+
+        [Fact]
+        public void TextThatChangesEveryFrameKeepsFewTextures()
+        {
+            int cached = Game.Do(() =>
+            {
+                for (int i = 0; i < 300; i++) ChimpDraw.Text(Vector2.Zero, "Count " + i);
+                return ChimpDraw.TextCache.Count;
+            });
+            Assert.InRange(cached, 1, 299);
         }
 
         [Fact]

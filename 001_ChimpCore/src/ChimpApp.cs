@@ -157,9 +157,8 @@ namespace Chimp.Core
 			// OnStop runs while the state is still on top, and OnResume then goes to the new top.
 			CurState.OnStop();
 
-			// Remove takes the first match, so a state pushed twice is removed from its lower
-			// position.
-			ActiveState.Remove(CurState);
+			// The top entry goes, even when the same state is also lower in the stack.
+			ActiveState.RemoveAt(ActiveState.Count - 1);
 			if (CurState != null)
 			{
 				CurState.OnResume();
@@ -231,6 +230,9 @@ namespace Chimp.Core
 
 		protected override void OnResize(EventArgs e)
 		{
+			W = ClientSize.Width;
+			H = ClientSize.Height;
+			Mid = new Vector2(W / 2, H / 2);
 			DoGL();
 		}
 		/// <summary>

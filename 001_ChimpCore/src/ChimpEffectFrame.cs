@@ -506,20 +506,20 @@ namespace Chimp.Core
 			// A colour times a float is a vec4; two floats give a float.
 			string type = (a.To.Type == EffectParameterType.Vector4 || b.To.Type == EffectParameterType.Vector4) ? "vec4" : "float";
 
-			// The node name is overwritten, so every multiply node gets the variable prefix
-			// "floatResult", and the result variable is named from that and the output ID, e.g.
-			// "floatResult_OutputValue".
-			this.PropNodeName = "floatResult";
+			// The node name is overwritten with "floatResult" and the count of code lines so far,
+			// which differs for each multiply node, and the result variable is named from that
+			// and the output ID, e.g. "floatResult7_OutputValue".
+			this.PropNodeName = "floatResult" + ChimpFX.MainCode.Count;
 		
 
 			// The declaration is emitted only once even when several multiply nodes share the same
 			// variable name.
-			if (!ChimpFX.MainCode.Contains(type + " floatResult_" + this.Out[0].ID + ";"))
+			if (!ChimpFX.MainCode.Contains(type + " " + this.PropNodeName + "_" + this.Out[0].ID + ";"))
 			{
-				ChimpFX.Code(type + " floatResult_" + this.Out[0].ID + ";");
+				ChimpFX.Code(type + " " + this.PropNodeName + "_" + this.Out[0].ID + ";");
 			}
 
-			ChimpFX.Code("floatResult_" + this.Out[0].ID + " = " + this.InTo(0) + " * " + this.InTo(1) + ";");
+			ChimpFX.Code(this.PropNodeName + "_" + this.Out[0].ID + " = " + this.InTo(0) + " * " + this.InTo(1) + ";");
 			// The output type becomes the product's once code is produced, though it was declared as
 			// Anything.
 			this.Out[0].Type = type == "vec4" ? EffectParameterType.Vector4 : EffectParameterType.Float;
@@ -538,7 +538,13 @@ namespace Chimp.Core
 		/// <summary>The destructor.</summary>
 		~ChimpScene()
 		{
-			// The finalizer stops the scene manager thread and every update job thread.
+			// The finalizer stops the scene manager thread and every update job thread. When the
+			// process ends, those threads end with it: aborting one then would leave the mutex it
+			// holds to a thread still waiting on it, which fails.
+			if (Environment.HasShutdownStarted)
+			{
+				return;
+			}
 			J_SceneManager.T.Abort();
 			foreach (JobSceneUpdate ob in J_SceneManager.Jobs)
 			{
@@ -733,10 +739,13 @@ namespace Chimp.Core
 		/// <param name="obj">Object to remove from the scene</param>
 		public void RemoveObj(ChimpBase obj)
 		{
-			// Only ObjectList is changed under ObjectLock; ObjectMap keeps the entry for the
-			// removed object.
+			// The map entry goes too, unless a later object with the same ID has taken it.
 			this.ObjectLock.WaitOne();
 			this.ObjectList.Remove(obj);
+			if (this.ObjectMap.ContainsKey(obj.ID) && this.ObjectMap[obj.ID] == obj)
+			{
+				this.ObjectMap.Remove(obj.ID);
+			}
 			this.ObjectLock.ReleaseMutex();
 			obj.Scene = null;
 		}
@@ -797,8 +806,9 @@ namespace Chimp.Core
 				// or NaN.
 				ol /= b.GetRange(id);
 				
-				// Distances beyond the range are clamped to zero instead of going negative.
-				ol = 1.0f - ol < 0.0f ? 0.0f : 1.0f - ol;
+				// Distances beyond the range, and the NaN above, are clamped to zero instead of
+				// going negative.
+				ol = 1.0f - ol > 0.0f ? 1.0f - ol : 0.0f;
 				l = l * ol;
 				ret += l;
 			}

@@ -14,7 +14,7 @@ namespace Chimp.Core
 			JobDone = false;
 			T = null;
 			P = ThreadPriority.Normal;
-			Running.Add(this);
+			lock (Running) Running.Add(this);
 			M = new Mutex();
 		}
 		public Thread T
@@ -35,17 +35,20 @@ namespace Chimp.Core
 		public static void InitJobSystem()
 		{
 			M_JobSystem = new Mutex();
-			// The monitor thread is created here but never started.
 			T_JobSystem = new Thread(THREAD_JobSystem);
+			T_JobSystem.IsBackground = true;
+			T_JobSystem.Start();
 		}
 		public static void THREAD_JobSystem()
 		{
 			while(true)
 			{	
 			M_JobSystem.WaitOne();
+			// A job is added from other threads, and its thread is made only when it begins.
+			lock (Running)
 			foreach(ChimpJob j in Running)
 			{
-				if(!j.T.IsAlive)
+				if(j.T != null && !j.T.IsAlive)
 				{
 					j.JobDone = true;
 					// Removing from the list breaks the foreach, so only one finished job is taken

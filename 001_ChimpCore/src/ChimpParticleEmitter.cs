@@ -85,14 +85,14 @@ namespace Chimp.Core
             }
         }
         /// <summary>
-        /// Reseeded from the tick count on every update, so updates inside one tick produce the
-        /// same random numbers.
+        /// Seeded from the tick count, and reseeded on every update from its own next number, so
+        /// updates inside one tick still differ.
         /// </summary>
         Random rnd = new Random(System.Environment.TickCount);
         public override Boolean OnUpdate(Vector2 pos)
         {
 
-            rnd = new Random(System.Environment.TickCount);
+            rnd = new Random(rnd.Next());
             if (Emit == true)
             {
                 // The upper bound is exclusive; with the defaults this spawns 50 to 79 particles

@@ -58,16 +58,22 @@ namespace Chimp.Core
 		public static void SetPage(string path)
 		{
 			UILock.WaitOne();
-			JointNode j = new JointNode(path);
-			j.Root.Debug(1);
-			ChimpWidget w = ParseNode(j.Root, null);
-			
-			UIRoot = w;			
-			UILock.ReleaseMutex();			
+			try
+			{
+				JointNode j = new JointNode(path);
+				j.Root.Debug(1);
+				ChimpWidget w = ParseNode(j.Root, null);
+
+				UIRoot = w;
+			}
+			finally
+			{
+				UILock.ReleaseMutex();
+			}
 		}
 		/// <summary>
-		/// Only "Button" builds a widget. For any other name w stays null, so that node must have
-		/// no children, or Widgets.Add would throw.
+		/// Only "Button" builds a widget. For any other name w stays null, and the node's children
+		/// are left out with it.
 		/// </summary>
 		public static ChimpWidget NewWidget(IFNode n)
 		{
@@ -87,7 +93,11 @@ namespace Chimp.Core
 			foreach(IFNode n2 in n.Nodes)
 			{
 				ChimpWidget wn = NewWidget(n2);
-				w.Widgets.Add(wn);
+				if(w != null && wn != null)
+				{
+					wn.Parent = w;
+					w.Widgets.Add(wn);
+				}
 			}
 			return w;
 		}
@@ -142,7 +152,8 @@ namespace Chimp.Core
 					{
 						// On release the widget is exited if the pointer has left it, and then it
 						// receives OnMouseUp.
-						if(!ChimpUI.BUT[0])
+						// Any of the three buttons captures, so the capture ends when all are up.
+						if(!ChimpUI.BUT[0] && !ChimpUI.BUT[1] && !ChimpUI.BUT[2])
 						{
 							if(!Push[0].PointInsideWidget(MX,MY))
 							{

@@ -43,7 +43,8 @@ namespace Chimp.Core
                 //We've got work to do!
                 //First, check to see how many objects we need to partition to each job.
                 int Cnt = S.ObjectList.Count;
-                int Rem = Cnt / Threads;
+                // Rounded up, so the last objects of an uneven count still fall in a range.
+                int Rem = (Cnt + Threads - 1) / Threads;
                 // Each job covers at least 128 objects; e.g. 1000 objects on 4 threads gives 250
                 // each, while 300 objects give 128 each, so later jobs get ranges past the end.
                 if (Rem < 128) //SET A MIN!

@@ -115,12 +115,11 @@ namespace Chimp.Core
                         }
                     }
                 case Key.Up: if (EditY > 0) EditY--; else if (EditX > 0) EditX--; return;
-                // The bound of Count + 1 lets EditY pass the end. CurText then appends filler
-                // lines as it is read.
-                case Key.Down: if (EditY < mText.Count + 1)EditY++; return;
+                // The caret stays on the last line.
+                case Key.Down: if (EditY < mText.Count - 1)EditY++; return;
                 // Left at column 0 moves to the end of the previous line.
                 case Key.Left: if (EditX > 0) { EditX--; } else { if (EditY > 0) { EditY--; EditX = CurText.Length; } } return;
-                case Key.Right: if (EditX < CurText.Length) EditX++; else { EditX = 0; if (EditY < mText.Count + 1)EditY++; } return;
+                case Key.Right: if (EditX < CurText.Length) EditX++; else if (EditY < mText.Count - 1) { EditX = 0; EditY++; } return;
                 case Key.BackSpace:
                     {
                         // With the caret at or past the end of the line, the last character is
