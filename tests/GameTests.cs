@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Text;
 using Chimp.Core;
 using Chimp.Core.Actors;
 using OpenTK;
@@ -105,6 +107,7 @@ namespace Chimp.Tests
         {
             Assert.IsType<GameNormalMode>(Game.Do(() => ChimpApp.CurState));
             Func<string> talk = () => Game.Do(() => GameInfo.CurTalk == null ? null : GameInfo.CurTalk.From + ">" + GameInfo.CurTalk.To);
+            float facing = GameInfo.Player.Rotation;
             Assert.Equal("Orion>Captain Evander", talk());
             Assert.False(GameInfo.GameActive);
 
@@ -114,6 +117,9 @@ namespace Chimp.Tests
             Game.Click(GameInfo.BNextTalk);
             Game.Click(GameInfo.BNextTalk);
             Game.WaitFor(() => GameInfo.GameActive, "the talks to end");
+            // The mouse moved during the talks, which adds no spin.
+            Game.Frames(10);
+            Assert.Equal(facing, GameInfo.Player.Rotation);
 
             float turned = GameInfo.Player.Rotation;
             Game.Move(300, 300);
@@ -151,20 +157,31 @@ namespace Chimp.Tests
 
     public class TalkTests
     {
+        static string Said(string from, string to, IEnumerable<string> text)
+        {
+            return from + ">" + to + ": " + string.Join(" | ", text);
+        }
+
+        /// <summary>
+        /// In each of the encodings the editor saves, and in both versions of the game.
+        /// </summary>
         [Fact]
         public void TalkFileGivesAChainOfPartsEachWithItsOwnSpeakers()
         {
-            System.IO.File.WriteAllText("Chain.talk", "\uFEFFdropped before any tag\n-Ann>Bob\nHello.\nHow are you?\n-Bob\nFine.\n");
-            GameTalk t = new GameTalk("Chain");
+            foreach (Encoding e in new[] { new UTF8Encoding(true), Encoding.Unicode, Encoding.BigEndianUnicode })
+            {
+                System.IO.File.WriteAllText("Chain.talk", "dropped before any tag\n-Ann>Bob\nHello.\nHow are you?\n-Bob\nFine.\n", e);
+                GameTalk t = new GameTalk("Chain");
+                GameTalk next = Assert.Single(t.Nodes);
+                Assert.Equal("Ann>Bob: Hello. | How are you?", Said(t.From, t.To, t.Text));
+                Assert.Equal("Bob>: Fine.", Said(next.From, next.To, next.Text));
+                Assert.Same(t, next.Parent);
+                Assert.Empty(next.Nodes);
 
-            Assert.Equal(new[] { "Ann", "Bob" }, new[] { t.From, t.To });
-            Assert.Equal(new[] { "Hello.", "How are you?" }, t.Text);
-            GameTalk next = Assert.Single(t.Nodes);
-            Assert.Equal("Bob", next.From);
-            Assert.Equal("", next.To);
-            Assert.Equal(new[] { "Fine." }, next.Text);
-            Assert.Same(t, next.Parent);
-            Assert.Empty(next.Nodes);
+                VelnoRo.GameTalk v = new VelnoRo.GameTalk("Chain");
+                Assert.Equal("Ann>Bob: Hello. | How are you?", Said(v.From, v.To, v.Text));
+                Assert.Equal("Bob>: Fine.", Said(v.Nodes[0].From, v.Nodes[0].To, v.Nodes[0].Text));
+            }
         }
     }
 

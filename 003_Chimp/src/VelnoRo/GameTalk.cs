@@ -78,8 +78,7 @@ namespace VelnoRo
 
         public void LoadPath(string p)
         {
-            // The file is read byte by byte and each byte becomes one char, so only single-byte
-            // text reads correctly.
+            // The reader takes off any byte order mark and decodes the characters after it.
             FileStream strm = new FileStream(p + ".talk", FileMode.Open, FileAccess.Read);
 
             StreamReader r = new StreamReader(strm);
@@ -94,25 +93,20 @@ namespace VelnoRo
             //2. With BigEndian
             //3. With Ascii+signature
             //we need to skip these!
-            strm.ReadByte();
-            // The first three bytes are always discarded, whether or not the file starts with a
-            // marker.
-            strm.ReadByte();
-            strm.ReadByte();
 
-            // A line ends at '\n', at a zero byte or at end of file. Empty lines are skipped,
-            // which also takes care of the zero byte after a two-byte character.
-            while (strm.Position < strm.Length)
+            // A line ends at '\n', '\r', a zero character or end of file. Empty lines are
+            // skipped, which also takes care of the one between '\r' and '\n'.
+            while (r.Peek() >= 0)
             {
                 string op = "";
                 while (true)
                 {
-                    int bt = strm.ReadByte();
+                    int bt = r.Read();
                     if (bt == -1) break;
                     char c = (char)bt;
                     //Called this when I fetched a \n
                     string ch = c.ToString();
-                    if (ch == "\n" || ch == "\0" || c == (char)0) break;
+                    if (ch == "\n" || ch == "\r" || ch == "\0" || c == (char)0) break;
                     op += ch;
                 }
                 Console.WriteLine("Op:" + op);
@@ -136,7 +130,7 @@ namespace VelnoRo
                     // "-A>B" gives the names "A>B". A bare "-" gives an empty second part, which
                     // still goes to ParseNames.
                     if(names.Length > 1)
-                        ParseNames(names[1]);
+                        ctak.ParseNames(names[1]);
 
                    
 

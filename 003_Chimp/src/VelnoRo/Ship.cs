@@ -50,12 +50,16 @@ namespace VelnoRo
         {
             Mov = new Vector2(0, 0);
             Drag = new Vector2(0.99f, 0.99f);
+            // The first mouse delta is measured from where the mouse is now.
+            mx = ChimpUI.MX;
+            my = ChimpUI.MY;
             JobUpdate = new JobUpdateShip(this);
         }
         public virtual void HumanInput()
         {
-            if (!GameInfo.GameActive) return;
+            // Polled while the game is paused too, so the mouse moved meanwhile adds no spin.
             PollInput();
+            if (!GameInfo.GameActive) return;
             // Horizontal mouse motion adds spin, so a 30 pixel move adds 1.5 to RotI.
             RotI += (xi) * 0.05f;
 

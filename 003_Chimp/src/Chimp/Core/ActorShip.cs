@@ -11,6 +11,9 @@ namespace Chimp.Core
             Mov = new OpenTK.Vector2(0, 0);
             // A drag of 0.99 per axis keeps 99% of the velocity on each update tick.
             Drag = new OpenTK.Vector2(0.99f, 0.99f);
+            // The first mouse delta is measured from where the mouse is now.
+            mx = ChimpUI.MX;
+            my = ChimpUI.MY;
 
             //Create Multithreaded Job
             JobUpdate = new JobUpdateShip(this);
@@ -26,11 +29,12 @@ namespace Chimp.Core
         //Front End, not
         public virtual void HumanInput()
         {
+            // Polled while the game is paused too, so the mouse moved meanwhile adds no spin.
+            PollInput();
             if (GameInfo.GameActive == false)
             {
                 return;
             }
-            PollInput();
           
             // Horizontal mouse movement adds rotational impulse, which UpdateShip applies and
             // decays.
@@ -51,7 +55,6 @@ namespace Chimp.Core
         private float RotI;
         public void PollInput()
         {
-            // The first call uses mx and my at zero, so it can produce one large delta.
             xi = ChimpUI.MX - mx;
             yi = ChimpUI.MY - my;
             mx = ChimpUI.MX;

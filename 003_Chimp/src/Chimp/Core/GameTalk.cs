@@ -65,29 +65,20 @@ namespace Chimp.Core
             // are dropped.
             GameTalk cn = null;
 
-            {
-                // Discard any BOM.
-                fs.ReadByte();//EF
-                // The first three bytes are always skipped, whether or not the file starts with a
-                // byte order mark.
-                fs.ReadByte();//BB
-                fs.ReadByte();//BF
-            }
-
-            while (fs.Position < fs.Length)
+            // The reader takes off any byte order mark (UTF-8, UTF-16 either way round) and
+            // decodes the characters after it.
+            while (rr.Peek() >= 0)
             {
                 string ln = "";
                 while (true)
                 {
                     //for our purposes, first char denotes type of tag.
                     //say>sound
-                    int rb = fs.ReadByte();
-                    // Each byte is cast straight to a char, so multi-byte UTF-8 characters come
-                    // out as several separate chars.
+                    int rb = rr.Read();
                     var c = (char)rb;
-                    // A line ends at "\n", at a zero byte or at end of file. A "\r" before the
-                    // "\n" stays in the line.
-                    if (rb < 0 || c.ToString() == "\n" || c.ToString()=="\0" || c==0)
+                    // A line ends at "\n", "\r", a zero character or end of file; the empty line
+                    // between "\r" and "\n" is skipped below.
+                    if (rb < 0 || c.ToString() == "\n" || c.ToString()=="\0" || c==0 || c == '\r')
                     {
                         break;
                     }
