@@ -86,13 +86,19 @@ namespace ElbeRaIDE
             if (DocPath == "") return;
             FileStream fs = new FileStream(DocPath, FileMode.Create, FileAccess.Write);
             TextWriter tw = new StreamWriter(fs);
-            foreach (string l in EditArea.Lines)
+            try
             {
-                tw.WriteLine(l);
+                foreach (string l in EditArea.Lines)
+                {
+                    tw.WriteLine(l);
+                }
+                tw.Flush();
+                fs.Flush();
             }
-            tw.Flush();
-            fs.Flush();
-            tw.Close();
+            finally
+            {
+                tw.Close();
+            }
             tw = null;
             fs = null;
         }
@@ -168,7 +174,7 @@ namespace ElbeRaIDE
         {
             AutoLight = false;
             EditArea.Text += t;
-            EditArea.SelectionStart = EditArea.TextLength - 2;
+            EditArea.SelectionStart = Math.Max(0, EditArea.TextLength - 2);
             EditArea.ScrollToCaret();
             AutoLight = true;
         }
@@ -179,6 +185,7 @@ namespace ElbeRaIDE
         /// </summary>
         private void EditArea_TextChanged(object sender, EventArgs e)
         {
+            bool autoLight = AutoLight;
             try
             {
                 JR = new JointReflection(new JointApp(EditArea.Text, ""));
@@ -253,7 +260,8 @@ namespace ElbeRaIDE
             }
             catch (Exception h)
             {
-                
+                // A failed edit leaves indenting and highlighting as they were.
+                AutoLight = autoLight;
             }
             
         }
