@@ -133,7 +133,7 @@ namespace Chimp.Tests
             return new[] { tex, read, twice, times, material };
         }
 
-        static int Program(ChimpEffect e)
+        internal static int Program(ChimpEffect e)
         {
             return (int)typeof(ChimpEffect).GetField("_Program", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Chimp.Core;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
@@ -144,7 +143,7 @@ namespace Chimp.Tests
                 fx.GetType().GetField("color").SetValue(fx, new Vector4(1, 2, 3, 4));
                 fx.SetPars();
 
-                int program = (int)typeof(ChimpEffect).GetField("_Program", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Effect);
+                int program = EngineTests.Program(fx.Effect);
                 float strength;
                 float[] color = new float[4];
                 int extra;

@@ -242,9 +242,8 @@ namespace Chimp.Core
                 txt = "-";
             }
             // The text itself is the cache key.
-            string hash = txt;
-            if (ChimpDraw.TextCache.ContainsKey(hash)) {
-                cache = ChimpDraw.TextCache[hash];
+            if (ChimpDraw.TextCache.ContainsKey(txt)) {
+                cache = ChimpDraw.TextCache[txt];
             }
             else {
                 if (ChimpDraw.TextCache.Count >= MaxTextCache) {
@@ -254,7 +253,7 @@ namespace Chimp.Core
                     ChimpDraw.TextCache.Clear();
                 }
                 cache = ChimpText.CreateText(txt);
-                ChimpDraw.TextCache.Add(hash, cache);
+                ChimpDraw.TextCache.Add(txt, cache);
             }
             return cache;
         }

@@ -512,12 +512,7 @@ namespace Chimp.Core
 			this.PropNodeName = "floatResult" + ChimpFX.MainCode.Count;
 		
 
-			// The declaration is emitted only once even when several multiply nodes share the same
-			// variable name.
-			if (!ChimpFX.MainCode.Contains(type + " " + this.PropNodeName + "_" + this.Out[0].ID + ";"))
-			{
-				ChimpFX.Code(type + " " + this.PropNodeName + "_" + this.Out[0].ID + ";");
-			}
+			ChimpFX.Code(type + " " + this.PropNodeName + "_" + this.Out[0].ID + ";");
 
 			ChimpFX.Code(this.PropNodeName + "_" + this.Out[0].ID + " = " + this.InTo(0) + " * " + this.InTo(1) + ";");
 			// The output type becomes the product's once code is produced, though it was declared as

@@ -275,7 +275,7 @@ namespace Chimp.Core
                                             break;
                                     }
                                     // Par and Var names are declared in lower case, so their uses are too.
-                                    if (ParList.Any(v => v.Name == tk.ToLower()) || WorkList.Any(v => v.Name == tk.ToLower()))
+                                    if (ParList.Concat(WorkList).Any(v => v.Name == tk.ToLower()))
                                     {
                                         tk = tk.ToLower();
                                     }
