@@ -318,8 +318,8 @@ namespace Chimp.Core
 		}
 		public override bool OnUpdate (Vector2 pos)
 		{
-			//This must be the base.
-			if(Parent == null)
+			//This must be the base. ChimpUI's thread updates its own root before this call.
+			if(Parent == null && ChimpUI.UIRoot != this)
 			{
 				UpdateWidget();
 			}
