@@ -272,8 +272,7 @@ namespace Chimp.Core
 			/// <returns>ID of the program</returns>
 			public static int CreateProgram()
 			{
-				int id = GL.CreateProgram();
-				return id;
+				return GL.CreateProgram();
 			}
 
 			/// <summary>

@@ -123,7 +123,7 @@ namespace Chimp.Core
             ChimpParticle r = o;
             // Each spawn uses a new instance from the template, then copies the template's visual,
             // Levels and Ranges onto it.
-            o = (ChimpParticle)o.RequestNew();
+            o = o.RequestNew();
 
 
             o.Visual = r.Visual;

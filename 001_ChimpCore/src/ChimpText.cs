@@ -24,7 +24,7 @@ namespace Chimp.Core {
         }
 
         public static void SetFont(FontFamily family, int size) {
-            CurrentFont =  new Font(family, (float)size);
+            CurrentFont =  new Font(family, size);
         }
 
         public static ChimpTextCache CreateText(string text) {

@@ -91,8 +91,7 @@ namespace Chimp.Core
 
         public ChimpTexture2D(Bitmap bitmap)
         {
-            Bitmap b = bitmap;
-            FromBits(b);
+            FromBits(bitmap);
         }
 
         public ChimpTexture2D(string path)

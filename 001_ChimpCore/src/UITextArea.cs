@@ -151,7 +151,7 @@ namespace Chimp.Core
                             {
                                 if (EditX > 0 && CurText.Length > 1)
                                 {
-                                    CurText = CurText.Substring(0, (int)(EditX - 1)) + CurText.Substring((int)(EditX));
+                                    CurText = CurText.Substring(0, EditX - 1) + CurText.Substring(EditX);
                                     EditX--;
                                 }
                                 else
@@ -197,7 +197,7 @@ namespace Chimp.Core
                     if (EditX > 0)
                     {
                         if (CurText.Length > 1)
-                            CurText = CurText.Substring(0, (int)(EditX)) + CurText.Substring((int)(EditX + 1));
+                            CurText = CurText.Substring(0, EditX) + CurText.Substring(EditX + 1);
                         else
                         {
                             CurText = "";
@@ -215,7 +215,6 @@ namespace Chimp.Core
             // The second switch maps printable keys; any key not listed leaves c empty and is
             // ignored.
             string c = "";
-            string c2;
             switch (key)
             {
                 case Key.A: c = "A"; break;
@@ -258,7 +257,7 @@ namespace Chimp.Core
                             mText[EditY] = mText[EditY] + " ";
                             EditX += 1; return;
                         }
-                        mText[EditY] = mText[EditY].Substring(0, (int)(EditX)) + " " + mText[EditY].Substring((int)(EditX));
+                        mText[EditY] = mText[EditY].Substring(0, EditX) + " " + mText[EditY].Substring(EditX);
                         EditX += 1; return;
                     }
                 case Key.Number0: c = "0"; break;
@@ -275,15 +274,13 @@ namespace Chimp.Core
                 case Key.Period: if (UpperIn) c = ">"; else c = "."; break;
                 case Key.Slash: if (UpperIn) c = "?"; else c = "/"; break;
             }
-            c2 = c;
             // Letters are stored uppercase and lowered unless Shift is held. The symbol keys pick
             // their shifted form above, and lowering leaves them unchanged.
             if (!UpperIn) c = c.ToLower();
-            c2 = c;
-            if (c2.Length == 0) return;
-            if (EditX == 0) { CurText = c2 + CurText; EditX = 1; return; }
-            if (EditX >= CurText.Length) { CurText = CurText + c2; EditX++; return; }
-            CurText = CurText.Substring(0, (int)EditX) + c2 + CurText.Substring((int)(EditX));
+            if (c.Length == 0) return;
+            if (EditX == 0) { CurText = c + CurText; EditX = 1; return; }
+            if (EditX >= CurText.Length) { CurText = CurText + c; EditX++; return; }
+            CurText = CurText.Substring(0, EditX) + c + CurText.Substring(EditX);
             EditX++;
         }
 
@@ -357,7 +354,7 @@ namespace Chimp.Core
             int x = ((int)GlobalPos.X) + curLen;
             // Spaces are measured as 'A' so that a run of spaces still advances the caret by a
             // visible width.
-            string chr2 = EditX < CurText.Length ? CurText.Substring(0, (int)EditX) : CurText; chr2 = chr2.Replace(" ", "A"); ChimpText.ChimpTextCache c;
+            string chr2 = EditX < CurText.Length ? CurText.Substring(0, EditX) : CurText; chr2 = chr2.Replace(" ", "A"); ChimpText.ChimpTextCache c;
             if (ChimpDraw.TextCache.ContainsKey(chr2)) curLen += ChimpDraw.TextCache[chr2].Width;
             else { c = ChimpText.CreateText(chr2); ChimpDraw.TextCache.Add(chr2, c); curLen += c.Width; }
             int curPos = (0 + 3) + 20 * (EditY - TopY), y = ((int)GlobalPos.Y) + 3;

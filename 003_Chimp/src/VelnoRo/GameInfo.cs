@@ -346,7 +346,7 @@ namespace VelnoRo
 
             // The farther the ship is drawn from the screen centre, the more the view zooms out.
             // Distance 400 gives d 0.8, which is capped at 0.65, so the zoom settles at 0.3.
-            float d = (float)Math.Abs((new Vector2(ChimpApp.W / 2f, ChimpApp.H / 2f) - a.DrawPos).Length);
+            float d = Math.Abs((new Vector2(ChimpApp.W / 2f, ChimpApp.H / 2f) - a.DrawPos).Length);
             d /= 400;
             d *= 0.8f;
 

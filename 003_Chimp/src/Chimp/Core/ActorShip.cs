@@ -88,7 +88,7 @@ namespace Chimp.Core
 
             // Faster movement or spin raises the ship's heat, which GameInfo turns into screen
             // static.
-            SetLevel("Heat", Mov.Length*10 + (float)Math.Abs(RotI)*10, 500);
+            SetLevel("Heat", Mov.Length*10 + Math.Abs(RotI)*10, 500);
             //Poll input, etc.
             //in the event of a multithread CRASH!
             //The chances of a complete error are EXTREMELY LOW

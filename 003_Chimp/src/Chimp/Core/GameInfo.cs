@@ -308,7 +308,7 @@ namespace Chimp.Core
             //Tracking, gets limited by zoom speed.
             Space.ViewPos = OpenTK.Vector2.Lerp(Space.ViewPos, a.Pos - new OpenTK.Vector2(ChimpApp.W/2,ChimpApp.H/2), s);
 
-            float Dist = (float)System.Math.Abs((new OpenTK.Vector2(ChimpApp.W / 2, ChimpApp.H / 2) - a.DrawPos).Length);
+            float Dist = System.Math.Abs((new OpenTK.Vector2(ChimpApp.W / 2, ChimpApp.H / 2) - a.DrawPos).Length);
             //NOTE: With the parallax widths, if the player moves a little offscreen,
             //this will give a speed / zoom boost that may not always be desired.
 

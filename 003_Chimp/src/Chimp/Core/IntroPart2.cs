@@ -52,14 +52,14 @@ namespace Chimp.Core
             IntroPart1.DesignScene.ViewZoom = 0.95f;
             IntroPart1.DesignScene.ViewRotation = 0;
 
-            T1 = CreateList((float)ChimpApp.W / 2.0f, 800, 
+            T1 = CreateList(ChimpApp.W / 2.0f, 800, 
                 "On the brink of a great scientific discovery,",
                 "Humanity was brought to it's knees by global warming",
                 "Nature was dying, and Earth did not hold the answers",
                 "Born out of desperation, a global unity was struck as the race to the -",
                 "stars begun once more.");
 
-            T2 = CreateList((float)ChimpApp.W / 2.0f, 1800, 
+            T2 = CreateList(ChimpApp.W / 2.0f, 1800, 
                 "You are Captain Evander. Of the Starship Orion"
                 ,"Your mission is clear: Find life-sustaining resources"
                 ,"Your secondary mission:Find and make contact with alien life.");
