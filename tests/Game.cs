@@ -161,13 +161,13 @@ namespace Chimp.Tests
     }
 
     /// <summary>
-    /// Runs a class's tests in the order of their names, for tests that play the game on in turn.
+    /// Runs a class's tests in the order they are written, for tests that play the game on in turn.
     /// </summary>
-    public class ByName : ITestCaseOrderer
+    public class InWrittenOrder : ITestCaseOrderer
     {
         public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> cases) where T : ITestCase
         {
-            return cases.OrderBy(c => c.TestMethod.Method.Name, StringComparer.Ordinal);
+            return cases.OrderBy(c => ((IReflectionMethodInfo)c.TestMethod.Method).MethodInfo.MetadataToken);
         }
     }
 }

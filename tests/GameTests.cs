@@ -12,9 +12,9 @@ using Xunit;
 namespace Chimp.Tests
 {
     /// <summary>
-    /// Plays the game on from the intro to flight, one job a test.
+    /// Plays the game on from the intro to flight, a step a test, in the order they are written.
     /// </summary>
-    [TestCaseOrderer("Chimp.Tests.ByName", "Tests")]
+    [TestCaseOrderer("Chimp.Tests.InWrittenOrder", "Tests")]
     public class GameTests
     {
         /// <summary>
@@ -32,7 +32,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J3_IntroCreditsZoomAndAClickMovesOn()
+        public void IntroCreditsZoomAndAClickMovesOn()
         {
             IntroPart1 intro = (IntroPart1)Game.Do(() => ChimpApp.States["IntroPart1"]);
             Game.Do(() => { while (ChimpApp.CurState != intro) ChimpApp.PopState(); });
@@ -47,7 +47,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J3_TheLastCreditMovesOn()
+        public void TheLastCreditMovesOn()
         {
             IntroPart1 intro = (IntroPart1)Game.Push("IntroPart1");
             Game.Do(() => { intro.CredI = intro.Credit.Length; intro.NeedCred = true; });
@@ -55,7 +55,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J4_StoryScrollsUpAndAClickOpensTheMenu()
+        public void StoryScrollsUpAndAClickOpensTheMenu()
         {
             Assert.IsType<IntroPart2>(Game.Do(() => ChimpApp.CurState));
             Func<float> y = () => InScene(IntroPart1.DesignScene, all => all.OfType<ActorText>().Single(t => t.Text.StartsWith("On the brink")).Pos.Y);
@@ -68,7 +68,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J5_MenuFrameDragsAndNewGameOpensTheShipSelector()
+        public void MenuFrameDragsAndNewGameOpensTheShipSelector()
         {
             Game.Push("BounderMenu");
             Game.Frames(5);
@@ -88,7 +88,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J6_SelectStopsTheMenuMusicAndStartsFlight()
+        public void SelectStopsTheMenuMusicAndStartsFlight()
         {
             Game.Push("BounderMenu");
             Game.Push("ShipSelector");
@@ -103,7 +103,7 @@ namespace Chimp.Tests
         }
 
         [Fact]
-        public void J7_FlightTalksInTurnThenTheShipTurnsAndThrusts()
+        public void FlightTalksInTurnThenTheShipTurnsAndThrusts()
         {
             Assert.IsType<GameNormalMode>(Game.Do(() => ChimpApp.CurState));
             Func<string> talk = () => Game.Do(() => GameInfo.CurTalk == null ? null : GameInfo.CurTalk.From + ">" + GameInfo.CurTalk.To);
@@ -139,7 +139,7 @@ namespace Chimp.Tests
         /// Queued talks show first in, first out; a talk with several answers ends the conversation.
         /// </summary>
         [Fact]
-        public void J7_TalkQueueRunsInOrderAndABranchingTalkEnds()
+        public void TalkQueueRunsInOrderAndABranchingTalkEnds()
         {
             GameTalk first = new GameTalk("First", null);
             GameTalk branching = new GameTalk("Choose", null);
@@ -202,7 +202,7 @@ namespace Chimp.Tests
         /// with code 1.
         /// </summary>
         [Fact]
-        public void J2_TheDesignerOpensAfterTheJointAndEndsOnEscapeOrClose()
+        public void TheDesignerOpensAfterTheJointAndEndsOnEscapeOrClose()
         {
             foreach (bool escape in new[] { true, false })
             {
