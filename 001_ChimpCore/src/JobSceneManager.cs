@@ -62,8 +62,8 @@ namespace Chimp.Core
                     j.Lock(); //We don't want the job firing before we're done setting up!
 
                     j.Start = n;
-                    // Count holds the end index (exclusive) of the range, not its length.
-                    j.Count = n + Rem;
+                    // The range ends before End.
+                    j.End = n + Rem;
                     n += Rem;
 
                     i++;

@@ -5,7 +5,7 @@ using System.Threading;
 namespace Chimp.Core
 {
     /// <summary>
-    /// Worker thread that, when flagged, updates the scene objects with index in [Start, Count) and
+    /// Worker thread that, when flagged, updates the scene objects with index in [Start, End) and
     /// then all of their child nodes.
     /// </summary>
     public class JobSceneUpdate : ChimpJob
@@ -14,12 +14,12 @@ namespace Chimp.Core
         public int Start;
         public bool PerformUpdate { get; set; }
         public bool UpdateDone { get; set; }
-        public int Count;
-        public JobSceneUpdate(ChimpScene s, int start, int count)
+        public int End;
+        public JobSceneUpdate(ChimpScene s, int start, int end)
         {
             S = s;
             Start = start;
-            Count = count;
+            End = end;
             PerformUpdate = true; //Oooh yeah.
             UpdateDone = false;
         }
@@ -34,11 +34,11 @@ namespace Chimp.Core
                     PerformUpdate = false; //When I said true, I meant go back to false.
                     //Update child and below objects of the scene.
                     int i = 0;
-                    // Count is clamped to the object total so a range past the end simply ends
+                    // End is clamped to the object total so a range past the end simply ends
                     // early.
-                    if (Count > S.ObjectList.Count)
+                    if (End > S.ObjectList.Count)
                     {
-                        Count = S.ObjectList.Count;
+                        End = S.ObjectList.Count;
                     }
                     // The object mutex is held for the whole pass, so workers run their ranges one
                     // after another rather than together.
@@ -50,7 +50,7 @@ namespace Chimp.Core
                     {
                         if (i >= Start)
                         {
-                            if (i >= Count)
+                            if (i >= End)
                             {
                                 break;
                             }

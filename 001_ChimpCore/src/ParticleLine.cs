@@ -58,9 +58,9 @@ namespace Chimp.Core
 			}
 
 			// Z of 0.04 gives 0.05 + 0.032 = 0.082, so particles stay dim.
-			float ZZZ = 0.05f + Z * 0.8f;
+			float Shade = 0.05f + Z * 0.8f;
 			ChimpDraw.BlendMode = ChimpBlend.Alpha;
-			ChimpDraw.Rect(new Vector4(pos.X - 1, pos.Y - 1, 2, 2), new Vector4(ZZZ, ZZZ, ZZZ, ZZZ));
+			ChimpDraw.Rect(new Vector4(pos.X - 1, pos.Y - 1, 2, 2), new Vector4(Shade, Shade, Shade, Shade));
 
 
 
@@ -73,11 +73,11 @@ namespace Chimp.Core
 			OpenTK.Graphics.OpenGL.GL.Disable(OpenTK.Graphics.OpenGL.EnableCap.AlphaTest);
 			OpenTK.Graphics.OpenGL.GL.Begin(OpenTK.Graphics.OpenGL.BeginMode.Lines);
 
-			OpenTK.Graphics.OpenGL.GL.Color4(new Vector4(ZZZ * 0.2f, ZZZ * 0.2f, ZZZ * 0.2f, ZZZ * 0.2f));
+			OpenTK.Graphics.OpenGL.GL.Color4(new Vector4(Shade * 0.2f, Shade * 0.2f, Shade * 0.2f, Shade * 0.2f));
 
 			OpenTK.Graphics.OpenGL.GL.Vertex2(LastPos);
 
-			OpenTK.Graphics.OpenGL.GL.Color4(new Vector4(ZZZ, ZZZ, ZZZ, ZZZ));
+			OpenTK.Graphics.OpenGL.GL.Color4(new Vector4(Shade, Shade, Shade, Shade));
 
 
 

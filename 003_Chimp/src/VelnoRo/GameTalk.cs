@@ -83,7 +83,7 @@ namespace VelnoRo
 
             StreamReader r = new StreamReader(strm);
 
-            GameTalk ctak = null;
+            GameTalk node = null;
 
 
             //Because of bugs
@@ -118,10 +118,10 @@ namespace VelnoRo
                 if (op[0].ToString() == "-")
                 {
                     //If this is the first or root node we use this instance
-                    if (ctak == null)
-                        ctak = this;
+                    if (node == null)
+                        node = this;
                     else
-                        ctak = new GameTalk(ctak);
+                        node = new GameTalk(node);
                     //Our parent is the previous node
 
                     //add names to our from to list
@@ -130,7 +130,7 @@ namespace VelnoRo
                     // "-A>B" gives the names "A>B". A bare "-" gives an empty second part, which
                     // still goes to ParseNames.
                     if(names.Length > 1)
-                        ctak.ParseNames(names[1]);
+                        node.ParseNames(names[1]);
 
                    
 
@@ -139,9 +139,9 @@ namespace VelnoRo
 
                 //Gives us conversation pieces!
                 //Could be empty so we have to check for this
-                if (ctak != null)
+                if (node != null)
                 {
-                    ctak.Text.Add(op);
+                    node.Text.Add(op);
                     Console.WriteLine("Says:" + op);
                 }
 
