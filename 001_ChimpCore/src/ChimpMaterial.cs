@@ -146,9 +146,6 @@ namespace Chimp.Core
 
 			if(DiffuseMap!=null)
 				DiffuseMap.Unbind(0);
-
-			if(DiffuseMap!=null)
-				DiffuseMap.Unbind(0);
 		}
 	}
 }
