@@ -42,6 +42,9 @@ namespace Chimp.Tests
                         Thread t = new Thread(() => { app = new Game(); app.Run(); });
                         t.IsBackground = true;
                         t.Start();
+                        // The window ends before the run does, so its thread never dies holding
+                        // the UI lock that ChimpUI's thread waits on.
+                        AppDomain.CurrentDomain.ProcessExit += (s, e) => { work.Add(() => app.Exit()); t.Join(10000); };
                         while (app == null || frames < 2)
                         {
                             Thread.Sleep(20);
