@@ -354,9 +354,8 @@ namespace Chimp.Core
             int x = ((int)GlobalPos.X) + curLen;
             // Spaces are measured as 'A' so that a run of spaces still advances the caret by a
             // visible width.
-            string chr2 = EditX < CurText.Length ? CurText.Substring(0, EditX) : CurText; chr2 = chr2.Replace(" ", "A"); ChimpText.ChimpTextCache c;
-            if (ChimpDraw.TextCache.ContainsKey(chr2)) curLen += ChimpDraw.TextCache[chr2].Width;
-            else { c = ChimpText.CreateText(chr2); ChimpDraw.TextCache.Add(chr2, c); curLen += c.Width; }
+            string chr2 = EditX < CurText.Length ? CurText.Substring(0, EditX) : CurText; chr2 = chr2.Replace(" ", "A");
+            curLen += ChimpDraw.CheckText(chr2).Width;
             int curPos = (0 + 3) + 20 * (EditY - TopY), y = ((int)GlobalPos.Y) + 3;
             GL.Enable(EnableCap.ScissorTest);
             // GL scissor coordinates start at the bottom-left, so the top-based Y is flipped using
