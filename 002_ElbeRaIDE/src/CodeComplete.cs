@@ -29,10 +29,12 @@ namespace ElbeRaIDE
 
         /// <summary>
         /// Lists the names beginning with ActiveKey: members of the class PrevKey names, or of the
-        /// type of the var it names, else the classes. Shows the popup when there are any.
+        /// type of the var it names, else the classes. Shows the popup when there are any. A
+        /// closed popup does nothing: the editor makes a new one before it shows again.
         /// </summary>
         public void UpdateReflection()
         {
+            if (IsDisposed) return;
             list.Items.Clear();
             if (JR == null) return;
             JMember scope = JR.Root.Members.FirstOrDefault(c => c.Name == PrevKey);

@@ -174,6 +174,9 @@ namespace ElbeRaIDE.Tests
             Assert.Empty(offers("Ship", "X"));
             Assert.False(Ide.Do(() => cc.Visible));
             Ide.Do(() => cc.Close());
+            // The editor's timer asks a closed popup again before it makes a new one.
+            offers("Ship", "F");
+            Assert.False(Ide.Do(() => cc.Visible));
         }
     }
 }
