@@ -28,7 +28,9 @@ namespace ElbeRaIDE.Tests
                         Thread t = new Thread(() =>
                         {
                             Form1 f = new Form1();
-                            f.Shown += (s, e) => { form = f; shown.Set(); };
+                            // Painted once, as a user sees it, before a test acts: the engine view
+                            // starts the engine on its first paint, which empties the state stack.
+                            f.Shown += (s, e) => { f.Refresh(); form = f; shown.Set(); };
                             Application.Run(f);
                         });
                         t.SetApartmentState(ApartmentState.STA);
