@@ -28,9 +28,10 @@ namespace ElbeRaIDE.Tests
                         Thread t = new Thread(() =>
                         {
                             Form1 f = new Form1();
-                            // Painted once, as a user sees it, before a test acts: the engine view
-                            // starts the engine on its first paint, which empties the state stack.
-                            f.Shown += (s, e) => { f.Refresh(); form = f; shown.Set(); };
+                            // The engine view is painted once, as a user sees it, before a test acts:
+                            // it starts the engine on its first paint, which empties the state stack.
+                            // Refreshing the form alone does not paint the view at once under Mono.
+                            f.Shown += (s, e) => { f.View.Refresh(); form = f; shown.Set(); };
                             Application.Run(f);
                         });
                         t.SetApartmentState(ApartmentState.STA);
